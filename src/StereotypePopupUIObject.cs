@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Popup that walks through a trigger's related stereotypes one at a time. It hides and shows
+/// itself in response to UI mode events.
+/// </summary>
+public class StereotypePopupUIObject : MonoBehaviour
+{
+    List<StereotypesMiniGame.Stereotype> stereotypesName;
+
+    public bool readyToBeDestroyed { get; private set; }
+
+    void OnEnable()
+    {
+        UIEventManager.StartListening("CinematicMod", Hide);
+        UIEventManager.StartListening("InteractingAndTalking", Hide);
+        UIEventManager.StartListening("MiniGame", Hide);
+        UIEventManager.StartListening("MiniGameIntro", Hide);
+        UIEventManager.StartListening("PlayMod", Show);
+        UIEventManager.StartListening("Feedback", Hide);
+    }
+
+    void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
+    void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Setup(StereotypeTalkTrigger stereotypeTalkTrigger_)
+    {
+        readyToBeDestroyed = false;
+
+        // The list is shared with the trigger, so the removals below also empty the trigger's
+        // relatedStereotypes.
+        stereotypesName = stereotypeTalkTrigger_.relatedStereotypes;
+
+        // With an empty list, neither button's state is changed.
+        if (stereotypesName.Count > 0)
+        {
+            UpdateLabels();
+
+            stereotypesName.Remove(stereotypesName[0]);
+            if (stereotypesName.Count > 0)
+            {
+                transform.Find("nextButton").gameObject.SetActive(true);
+                transform.Find("closeButton").gameObject.SetActive(false);
+            }
+            else
+            {
+                transform.Find("closeButton").gameObject.SetActive(true);
+                transform.Find("nextButton").gameObject.SetActive(false);
+            }
+        }
+
+        GetComponent<Animator>().SetTrigger("Show");
+    }
+
+    public void Close()
+    {
+        StartCoroutine("CLOSING");
+    }
+
+    public void UpdateLabels()
+    {
+    }
+
+    /// <summary>
+    /// Relies on the next button being shown only while entries remain. On an empty list, indexing
+    /// [0] throws.
+    /// </summary>
+    public void NextStereotype()
+    {
+        UpdateLabels();
+
+        stereotypesName.Remove(stereotypesName[0]);
+        if (stereotypesName.Count > 0)
+        {
+            transform.Find("nextButton").gameObject.SetActive(true);
+            transform.Find("closeButton").gameObject.SetActive(false);
+        }
+        else
+        {
+            transform.Find("closeButton").gameObject.SetActive(true);
+            transform.Find("nextButton").gameObject.SetActive(false);
+        }
+    }
+
+    public void PlaySound()
+    {
+        SoundManager.Instance.PlaySound("stereotypePopup");
+    }
+
+    IEnumerator CLOSING()
+    {
+        GetComponent<Animator>().SetTrigger("Hide");
+
+        // Listeners are removed before the wait, so a Hide event cannot deactivate the object and
+        // stop this coroutine before Destroy runs.
+        UIEventManager.StopListening("CinematicMod", Hide);
+        UIEventManager.StopListening("InteractingAndTalking", Hide);
+        UIEventManager.StopListening("MiniGame", Hide);
+        UIEventManager.StopListening("MiniGameIntro", Hide);
+        UIEventManager.StopListening("PlayMod", Show);
+        UIEventManager.StopListening("Feedback", Hide);
+
+        // Waits for the Hide animation before destroying the object.
+        yield return new WaitForSeconds(2f);
+
+        readyToBeDestroyed = true;
+        Destroy(gameObject);
+    }
+}
