@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityMovementAI;
-using Revamped;
 
 /// <summary>
 /// Routes whatever enters or leaves this trigger sphere to the matching controller, dispatching by

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Revamped;
 
 /// <summary>
 /// Screen-space label that follows one point of interest and starts its interaction when clicked.

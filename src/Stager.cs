@@ -12,7 +12,7 @@ public class Stager : MonoBehaviour {
 	private bool isSitted = false;
 
 	[SerializeField]
-	private Gender stagerGender = Gender.Male;
+	private Gender stagerGender = Gender.male;
 
 	[SerializeField]
 	private SkinnedMeshRenderer renderer = null;
@@ -48,7 +48,7 @@ public class Stager : MonoBehaviour {
 				if(isOld) {
 					animator.SetBool("IsOld", isOld);
 				}
-				if(stagerGender == Gender.Male) {
+				if(stagerGender == Gender.male) {
 					animator.SetBool("isMale", true);
 				}
 			}		

@@ -202,7 +202,7 @@ public class StereotypesMiniGame : MiniGame
         // StereotypeQuestionUIObject. With no rows, validate turns on straight away.
         foreach (RectTransform currentQuestionListItem in questionsListContent)
         {
-            if (currentQuestionListItem.GetComponent<StereotypeQuestionUIObject>().feedbackType == feedbackTypes.empty)
+            if (currentQuestionListItem.GetComponent<StereotypeQuestionUIObject>().feedbackType == FeedbackTypes.none)
             {
                 hasQuestionLeftToDo = true;
                 break;
