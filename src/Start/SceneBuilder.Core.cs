@@ -126,6 +126,8 @@ public static partial class SceneBuilder
         Obj("afternoon", miniGames.transform.Find("episode1"));
         Obj("visit", miniGames.transform.Find("episode2"));
 
+        // The stereotypes mini-game runs in every sequence: the nearness area and the labels ask it.
+        Obj("StereotypesMiniGame", managers).AddComponent<StereotypesMiniGame>();
         Obj("StagersController", managers).AddComponent<StagersController>();
         Obj("TalksController", managers).AddComponent<TalksController>();
         Obj("SmartphoneController", managers).AddComponent<SmartphoneController>();
@@ -158,6 +160,22 @@ public static partial class SceneBuilder
         volume.profile = profile;
         Add<VirusViewUI>(UI("VirusViewUI", canvas).gameObject, ("postProcessVolume", volume));
         UI("StagersDebugUI", canvas).gameObject.AddComponent<StagersDebugUI>();
+
+        // The label shown over an interaction object near the player; its button starts the
+        // interaction.
+        RectTransform poi = UI("POIInteractionUIObject", null);
+        POI_InteractionUIObject poiObject = poi.gameObject.AddComponent<POI_InteractionUIObject>();
+        foreach (string textName in new[] { "interactionName", "showInfo", "interactionText" })
+        {
+            Label(poi, textName);
+        }
+        Label(UI("description", poi), "descriptionText");
+        RectTransform pictures = UI("interactionPictures", poi);
+        UI("talk", pictures, false);
+        UI("miniGame", pictures, false);
+        Set(poiObject, "interactionPictures", pictures);
+        Set(poiObject, "button", ButtonTo(poi, "button", poiObject, "Click"));
+        Prefab("UI/POIInteractionUIObject", poiObject);
 
         // The screen fade: its animation calls the middle and the end of the fade.
         GameObject fade = UI("screenFading", canvas).gameObject;
