@@ -177,6 +177,15 @@ public static partial class SceneBuilder
         Set(poiObject, "button", ButtonTo(poi, "button", poiObject, "Click"));
         Prefab("UI/POIInteractionUIObject", poiObject);
 
+        // The bubble of one line of a background talk, over the canvas.
+        RectTransform talkBubble = UI("cutsceneTalkUIObject", null);
+        Label(talkBubble, "stagerName");
+        Label(talkBubble, "stagerText");
+        Prefab("UI/cutsceneTalkUIObject", Add<CutsceneTalkUI>(talkBubble.gameObject, ("audioSource", talkBubble.gameObject.AddComponent<AudioSource>())));
+
+        // One line of the stagers' debug list.
+        Prefab("UI/stagerUIobject", UI("stagerUIobject", null).gameObject.AddComponent<StagerDebugUIObject>());
+
         // The screen fade: its animation calls the middle and the end of the fade.
         GameObject fade = UI("screenFading", canvas).gameObject;
         Animator fadeAnimator = fade.AddComponent<Animator>();
