@@ -43,6 +43,7 @@ public class XMLManager : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
+		LoadPointsDatas ();
 		LoadStagersDatas ();
 		LoadTalksDatas ();
 		LoadItemsDatas ();
