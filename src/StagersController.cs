@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Registry of scene stagers keyed by stagerName. It is filled once in Awake, so any stager created
-/// later is not known to it.
+/// Registry of scene stagers keyed by stagerName. It is filled in Awake, then by AddStager for each
+/// stager of the XML datas.
 /// </summary>
 public class StagersController : MonoBehaviour
 {
@@ -50,6 +50,14 @@ public class StagersController : MonoBehaviour
 	// Called at the end of the stager initialization, to add a new one
 	public void AddStager(Stager stagerToAdd_)
 	{
+		// A stager already gathered in Awake keeps its entry
+		if (!stagers.ContainsKey (stagerToAdd_.stagerName))
+		{
+			stagers.Add (stagerToAdd_.stagerName, stagerToAdd_);
+		}
+
+		// Each stager gets its line in the debug list
+		stagersDebugUI.NewStager (stagerToAdd_);
 	}
 
 	// Called when we need to retrieve a specific Stager

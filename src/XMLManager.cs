@@ -43,6 +43,7 @@ public class XMLManager : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
+		LoadPointsDatas ();
 		LoadStagersDatas ();
 		LoadTalksDatas ();
 		LoadItemsDatas ();
@@ -354,6 +355,11 @@ public class XMLManager : MonoBehaviour
 
 		foreach (XmlNode node in nodeList) 
 		{
+			// The scene's stager of that name gets its datas, then joins the stagers controller
+			Stager stagerToLoad = GameObject.Find (node.Attributes ["Name"].Value).GetComponent<Stager> ();
+			stagerToLoad.contaminationLevel = int.Parse (node.Attributes ["ContaminationLevel"].Value);
+
+			StagersController.Instance.AddStager (stagerToLoad);
 		}
 	}
 
