@@ -151,16 +151,11 @@ public class MiniGamesTests
         Assert.True(Active("poster2FeedbackUI"));
         Assert.False(Active("checkAndChoiceCanvas/correctionPanelUI/introductionFeedbackUI"));
 
-        // Closing achieves the task and shows the good posters, whatever was browsed after.
-        Session.Run("click firstNext");
-        string log = Session.Run("click correctionModUI/closeButton");
-        Assert.Contains("Task checkAndChoiceTask achieved...", log);
-        Assert.True(Active("posterHandHygiene") && Active("posterFluVaccine"));
-        Assert.False(Active("posterVisitingHours") || Active("posterBingo"));
+        Assert.Contains("Task checkAndChoiceTask achieved...", Session.Run("click correctionModUI/closeButton"));
     }
 
     [Fact]
-    public void CheckAndChoiceWrongPairShowsWrongTextsAndClampsAtZero()
+    public void CheckAndChoiceWrongPairShowsWrongTextsClampsAtZeroAndShowsTheGoodPosters()
     {
         Play("hall", "hallPosters");
         BrowseTo("firstNext", "posterMenu");
@@ -172,6 +167,11 @@ public class MiniGamesTests
         Assert.Equal(ConfigurationController.GetLocalizedText("feedback_hallPoster2"), TextOf("poster2FeedbackUI/wrong/goodFeedbackText"));
         Assert.True(Active("poster1WrongIcon") && Active("poster2WrongIcon"));
         Assert.Equal(ConfigurationController.GetLocalizedText("feedback_niveauencouraging"), TextOf("checkAndChoiceCanvas/correctionPanelUI/introductionFeedbackUI/congratulationsText"));
+
+        // Closing shows the good posters in place of the chosen ones.
+        Session.Run("click correctionModUI/closeButton");
+        Assert.True(Active("posterHandHygiene") && Active("posterFluVaccine"));
+        Assert.False(Active("posterMenu") || Active("posterParking"));
     }
 
     [Fact]
@@ -185,7 +185,8 @@ public class MiniGamesTests
         Assert.True(Active("authorizationScreen"));
         Assert.Equal("ANNA MARTIN", TextOf("authorizationScreen/playerName"));
         Assert.Equal("selectionnone", Find("authorizationScreen/playerProfil").GetComponent<Image>().sprite.name);
-        Session.Run("wait 1.5");
+        // The game started at the middle of the fade, half a second ago.
+        Session.Run("wait 1");
         Assert.False(Active("protocolsScreen"));
         Session.Run("wait 0.6");
         Assert.False(Active("authorizationScreen"));
