@@ -33,6 +33,8 @@ public class CutscenesController : MonoBehaviour
 
     private float cutsceneTimer;
     private bool isCurrentCutsceneEmbedded;
+    private BackgroundTalkScene currentCutscene;
+    private BackgroundTalk currentCutsceneTalk;
 
     #endregion
 
@@ -64,11 +66,19 @@ public class CutscenesController : MonoBehaviour
 
     public void StopTimelineCutscene(string cutsceneName_)
     {
+        // The timeline of a cutscene is the director named after it
+        foreach (PlayableDirector timeline in timelineCutscenes)
+        {
+            if (timeline.name == cutsceneName_)
+            {
+                timeline.Stop();
+            }
+        }
     }
 
     public BackgroundTalkScene GetCutscene(string cutsceneName_)
     {
-        return null;
+        return BackgroundTalksController.Instance.GetBackgroundTalkScene(cutsceneName_);
     }
 
     public void InitializeTriggers()
@@ -107,7 +117,7 @@ public class CutscenesController : MonoBehaviour
 
     public bool ContainsCutscene(string cutsceneNameToCheck_)
     {
-        return false;
+        return GetCutscene(cutsceneNameToCheck_) != null;
     }
 
     public void LoadCutscene(string cutsceneNameToLoad_)
@@ -115,25 +125,85 @@ public class CutscenesController : MonoBehaviour
         LoadCutscene(cutsceneNameToLoad_, false);
     }
 
+    /// <summary>
+    /// An embedded cutscene plays inside the current mode: no cinematic mode, no black strips.
+    /// </summary>
     public void LoadCutscene(string cutsceneNameToLoad_, bool isEmbedded_)
     {
+        if (!ContainsCutscene(cutsceneNameToLoad_))
+        {
+            return;
+        }
+        Debug.LogFormat("Cutscene {0} loaded...", cutsceneNameToLoad_);
+        currentCutscene = GetCutscene(cutsceneNameToLoad_);
+        currentCutscene.Reset();
+        cutsceneTimer = 0f;
+        isCurrentCutsceneEmbedded = isEmbedded_;
+        isCurrentCutsceneFinished = false;
+        if (currentCutscene.cutsceneType == CutsceneType.cinematic && !isCurrentCutsceneEmbedded)
+        {
+            UIEventManager.TriggerEvent("CinematicMod");
+            CutscenesUI.Instance.ShowBlackStrips(true);
+        }
+        foreach (PlayableDirector timeline in timelineCutscenes)
+        {
+            if (timeline.name == cutsceneNameToLoad_)
+            {
+                timeline.Play();
+            }
+        }
+        // Its talks show one after another
+        currentCutsceneTalk = gameObject.AddComponent<BackgroundTalk>();
+        currentCutsceneTalk.Setup(currentCutscene);
+        currentCutsceneTalk.StartTalk();
     }
 
     public void StopCutscene()
     {
+        Debug.LogFormat("Cutscene {0} stopped...", currentCutscene.sceneName);
+        if (currentCutsceneTalk != null)
+        {
+            currentCutsceneTalk.StopTalk();
+        }
+        StopTimelineCutscene(currentCutscene.sceneName);
+        if (currentCutscene.cutsceneType == CutsceneType.cinematic && !isCurrentCutsceneEmbedded)
+        {
+            CutscenesUI.Instance.ShowBlackStrips(false);
+        }
+        if (currentCutscene.UIEndTrigger != string.Empty)
+        {
+            UIEventManager.TriggerEvent(currentCutscene.UIEndTrigger);
+        }
+        StagersController.Instance.FreeStagers(currentCutscene);
+        isCurrentCutsceneFinished = true;
     }
 
+    /// <summary>
+    /// A stereotype talk runs while its trigger holds a BackgroundTalk.
+    /// </summary>
     public bool IsStagerInvolvedInStereotypeTalk(string stagerName_)
     {
         bool ret = false;
-
+        foreach (StereotypeTalkTrigger trigger in Resources.FindObjectsOfTypeAll<StereotypeTalkTrigger>())
+        {
+            if (trigger.GetComponent<BackgroundTalk>() != null && GetCutscene(trigger.name).stagersInvolved.Contains(stagerName_))
+            {
+                ret = true;
+            }
+        }
         return ret;
     }
 
+    /// <summary>
+    /// True when the stager can be set free: no stereotype talk holds it.
+    /// </summary>
     public bool IsStagerStillLocked(string stagerName_)
     {
         bool ret = true;
-
+        if (IsStagerInvolvedInStereotypeTalk(stagerName_))
+        {
+            ret = false;
+        }
         return ret;
     }
 
@@ -143,6 +213,15 @@ public class CutscenesController : MonoBehaviour
 
     private void Update()
     {
+        // The current cutscene ends at its cutsceneEndAt
+        if (!isCurrentCutsceneFinished)
+        {
+            cutsceneTimer += Time.deltaTime;
+            if (cutsceneTimer >= currentCutscene.cutsceneEndAt)
+            {
+                StopCutscene();
+            }
+        }
     }
 
     #endregion

@@ -21,9 +21,8 @@ public class SequenceAnimationTool : MonoBehaviour
     {
         Debug.Log("Ending animation...");
 
-        // The next sequence loads before the curtain closes. Disabling this object stops Update
-        // and any running fade.
-        ScenarioController.Instance.NextSequence(false);
+        // Closing the curtain loads the next sequence. Disabling this object stops Update and any
+        // running fade.
         TheaterUI.Instance.CloseCurtain();
 
         this.gameObject.SetActive(false);
@@ -31,6 +30,9 @@ public class SequenceAnimationTool : MonoBehaviour
 
     public void TriggerTalk(string talkName_)
     {
+        BackgroundTalk talk = gameObject.AddComponent<BackgroundTalk>();
+        talk.Setup(talkName_);
+        talk.StartTalk();
     }
 
     public void TriggerSound(string soundName_)

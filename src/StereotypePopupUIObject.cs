@@ -37,9 +37,8 @@ public class StereotypePopupUIObject : MonoBehaviour
     {
         readyToBeDestroyed = false;
 
-        // The list is shared with the trigger, so the removals below also empty the trigger's
-        // relatedStereotypes.
-        stereotypesName = stereotypeTalkTrigger_.relatedStereotypes;
+        // A copy, so the removals below leave the trigger's relatedStereotypes (and its points).
+        stereotypesName = new List<StereotypesMiniGame.Stereotype>(stereotypeTalkTrigger_.relatedStereotypes);
 
         // With an empty list, neither button's state is changed.
         if (stereotypesName.Count > 0)
@@ -67,8 +66,13 @@ public class StereotypePopupUIObject : MonoBehaviour
         StartCoroutine("CLOSING");
     }
 
+    /// <summary>
+    /// Shows the first stereotype left: its sentence and its feedback.
+    /// </summary>
     public void UpdateLabels()
     {
+        transform.Find("stereotypeText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(stereotypesName[0].stereotypeSentence);
+        transform.Find("feedbackText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText("feedback_" + stereotypesName[0].stereotypeSentence);
     }
 
     /// <summary>

@@ -56,8 +56,28 @@ public class StereotypesMiniGame : MiniGame
     private BackgroundSceneTalk currentTalk;
     private float pointsEarned;
 
+    /// <summary>
+    /// The queued triggers get their popup in the popup area, one after another.
+    /// </summary>
     private void Update()
     {
+        if (stereotypeTalkTriggerQueue.Count > 0 && !emptyingQueue)
+        {
+            emptyingQueue = true;
+            StartCoroutine(EmptyQueue());
+        }
+    }
+
+    IEnumerator EmptyQueue()
+    {
+        while (stereotypeTalkTriggerQueue.Count > 0)
+        {
+            StereotypePopupUIObject popup = Instantiate(Resources.Load<StereotypePopupUIObject>("UI/StereotypePopupUIObject"), stereotypePopUpUI);
+            popup.Setup(stereotypeTalkTriggerQueue[0]);
+            stereotypeTalkTriggerQueue.RemoveAt(0);
+            yield return new WaitUntil(() => popup.readyToBeDestroyed);
+        }
+        emptyingQueue = false;
     }
 
     private void LoadStereotypeScene(string stereotypeSceneNameToLoad_)
@@ -221,6 +241,7 @@ public class StereotypesMiniGame : MiniGame
         // This must run before currentStereotypeTrigger is cleared below, because it reads that
         // trigger's name.
         ScenarioController.Instance.SequenceGoalTaskAchieved(currentStereotypeTrigger.stereotypeTalkName);
+        ShowStereotypesFeedback();
         currentStereotypeTrigger = null;
         currentTriggeredCollider = null;
         currentStereotypeScene = null;

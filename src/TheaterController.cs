@@ -54,6 +54,7 @@ public class TheaterController : MonoBehaviour
         if (currentSequenceTransform != null)
         {
             currentSequenceTransform.gameObject.SetActive(true);
+            TheaterUI.Instance.OpenCurtain(sequenceToPlay_.day, sequenceToPlay_.time);
         }
         else
         {

@@ -17,7 +17,9 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public string text = string.Empty;
+        // As Unity's Text, null is kept as an empty text.
+        string content = string.Empty;
+        public string text { get { return content; } set { content = value ?? string.Empty; } }
         public FontStyle fontStyle;
     }
 
