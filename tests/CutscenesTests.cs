@@ -167,7 +167,8 @@ public class CutscenesTests
         log = Session.Run("click nextButton", "show stereotypePopupArea");
         Assert.Contains("stereotypeText text=\"Ageing is lived differently by each person.\"", log);
         Assert.Contains("nextButton (inactive)", log);
-        Assert.DoesNotContain("StereotypePopupUIObject", Session.Run("click closeButton", "wait 2.1", "show stereotypePopupArea"));
+        Session.Run("click closeButton", "wait 2.1");
+        Assert.DoesNotContain("StereotypePopupUIObject", Session.Show("stereotypePopupArea"));
 
         // The last trigger done: its feedback, with both triggers' points as the maximum.
         log = Session.Run("enter beacon_hall", "enter hallStereotypes", "wait 2.6", "click falseButton", "click falseButton", "click validateButton");
