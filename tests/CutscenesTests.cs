@@ -107,7 +107,7 @@ public class CutscenesTests
         log = Session.Run("call TheaterController.NextTheaterScene", "call SequenceAnimationTool.TriggerSound theaterBell",
             "call SequenceAnimationTool.FadeOutBlackScreen", "call SequenceAnimationTool.TriggerTalk noonTalk", "wait 1.1", "show noon");
         Assert.Contains("[audio] theaterBell plays", log);
-        Assert.Contains("stagerMarieNurse trigger Talk", log);
+        Assert.Contains("stagerRogerJasper trigger Talk", log);
         Assert.Contains("blackScreen color=RGBA(0, 0, 0, 0)", log);
         Assert.Contains("noon_text_1 text=\"Noon: the residents gather for lunch.\"", log);
         Assert.Contains("noon_2 (inactive)", log);
@@ -120,6 +120,7 @@ public class CutscenesTests
         Assert.Contains("theaterUI_Panel (inactive)", log);
         Assert.Contains("This is a normal sequence...", log);
         Assert.DoesNotContain("end of the game", log);
+        Assert.DoesNotContain("Error:", Session.Run("wait 1"));
         Assert.Equal("afternoon", ScenarioController.Instance.GetCurrentSequenceName());
     }
 
