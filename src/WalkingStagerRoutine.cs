@@ -20,7 +20,7 @@ public class WalkingStagerRoutine : MonoBehaviour
 
     public void StartStagerRoutine()
     {
-
+        NextStep();
     }
 
     public void NextStep()

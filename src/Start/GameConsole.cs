@@ -171,12 +171,19 @@ public class GameConsole
                 Engine.Invoke(method, component, null);
                 return;
             }
-            if (value != null && parameters.Length == 1)
+            // Several arguments are separated by spaces, the last one taking the rest.
+            string[] values = value == null ? new string[0] : parameters.Length == 1 ? new[] { value } : value.Split(new[] { ' ' }, parameters.Length);
+            if (values.Length > 0 && values.Length == parameters.Length)
             {
-                object converted;
-                if (TryConvert(value, parameters[0].ParameterType, out converted))
+                object[] converted = new object[values.Length];
+                bool convertible = true;
+                for (int i = 0; i < values.Length && convertible; i++)
                 {
-                    Engine.Invoke(method, component, new[] { converted });
+                    convertible = TryConvert(values[i], parameters[i].ParameterType, out converted[i]);
+                }
+                if (convertible)
+                {
+                    Engine.Invoke(method, component, converted);
                     return;
                 }
             }
@@ -296,6 +303,9 @@ public class GameConsole
             case InputField input: return " [input \"" + input.text + "\"]";
             case Dropdown dropdown: return " [dropdown " + dropdown.value + (dropdown.value < dropdown.options.Count ? " \"" + dropdown.options[dropdown.value].text + "\"" : string.Empty) + "]";
             case Slider slider: return " [slider " + slider.value.ToString(CultureInfo.InvariantCulture) + "]";
+            case Transform transform when !(transform is RectTransform):
+                return (transform.localPosition != Vector3.zero ? " at " + transform.localPosition : string.Empty)
+                    + (Mathf.Abs(transform.localRotation.w) < 0.99999f ? " turned " + (transform.localEulerAngles + Vector3.zero) : string.Empty);
         }
         return details;
     }

@@ -174,6 +174,9 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        // The physics step after FixedUpdate: the body moves at its velocity.
+        internal override void EngineUpdate() { position += velocity * Time.deltaTime; }
     }
 
     public class Camera : Behaviour
