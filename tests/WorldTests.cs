@@ -281,15 +281,19 @@ public class WorldTests
     [Fact]
     public void TheCorrectionMiniGamesTriggerTheirAnimationModules()
     {
-        Session.Start();
+        Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp");
         AnimationModule[] modules = Resources.FindObjectsOfTypeAll<AnimationModule>();
         Assert.NotEmpty(modules);
         MiniGame game = modules[0].GetComponent<MiniGame>();
-        string log = Session.Run("call " + game.name + ":" + game.GetType().Name + ".StartMiniGame", "wait 0.1",
-            "call " + game.name + ":" + game.GetType().Name + ".LeaveMiniGame false");
+        for (int i = 0; i < 3 && !game.gameObject.activeInHierarchy; i++)
+        {
+            Session.Run("call ScenarioController.NextSequence false", "call HelpSlides.DisableHelp");
+        }
+        string call = "call " + game.transform.parent.name + "/" + game.name + ":" + game.GetType().Name;
+        string log = Session.Run(call + ".StartMiniGame", "wait 0.1", call + ".LeaveMiniGame false");
         foreach (AnimationModule module in modules.Where(m_ => m_.gameObject == game.gameObject))
         {
-            Assert.Contains("Triggering animation " + module.animationName + "...", log);
+            Assert.Contains("Triggering animation " + module.animationName + "...\n[animator] " + module.animator.name + " trigger " + module.animationName, log);
         }
     }
 

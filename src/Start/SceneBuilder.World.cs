@@ -122,12 +122,13 @@ public static partial class SceneBuilder
         toyBoat.transform.position = new Vector3(30f, 0f, 6f);
 
         // The correction mini-games send their start and end animation names to their own object:
-        // one module per name, on the game's animator.
+        // one module per name, playing it on the animator of the game's object in the room.
         foreach (MiniGame miniGame in Resources.FindObjectsOfTypeAll<MiniGame>())
         {
-            if (miniGame is LookAndCheckMiniGame || miniGame is MultipleSelectionsMiniGame)
+            if ((miniGame is LookAndCheckMiniGame || miniGame is MultipleSelectionsMiniGame) && miniGame.miniGamePositionForPath != null)
             {
-                Animator animator = miniGame.GetComponent<Animator>() ?? miniGame.gameObject.AddComponent<Animator>();
+                GameObject prop = miniGame.miniGamePositionForPath.gameObject;
+                Animator animator = prop.GetComponent<Animator>() ?? prop.AddComponent<Animator>();
                 foreach (string field in new[] { "startAnimationName", "endAnimationName" })
                 {
                     if (!string.IsNullOrEmpty((string)Get(miniGame, field)))
