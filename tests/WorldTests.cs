@@ -145,15 +145,15 @@ public class WorldTests
     {
         string log = Session.Start("call MainMenuUI.StartGame", "wait 0.5", "click virusViewButton");
         Assert.DoesNotContain("[particles]", log);
-        Assert.Contains("virusSign_handrail (inactive)", Session.Show("hall"));
+        Assert.Contains("virusSign_handrail (inactive)", Session.Show("Rooms/hall"));
 
         log = Session.Run("call HelpSlides.DisableHelp", "click virusViewButton", "wait 0.1");
         Assert.Contains("[particles] virus_stagerRogerJasper play", log);
         Assert.Contains("[particles] virus_stagerLucieVisitor play", log);
         Assert.DoesNotContain("virus_stagerMarieNurse play", log);
-        Assert.DoesNotContain("virusSign_handrail (inactive)", Session.Show("hall"));
-        Assert.Contains("virusSign_doorHandle at (2.0, 1.0, 2.0) turned", Session.Show("office"));
-        Assert.Contains("virusSign_tray (inactive)", Session.Show("kitchen"));
+        Assert.DoesNotContain("virusSign_handrail (inactive)", Session.Show("Rooms/hall"));
+        Assert.Contains("virusSign_doorHandle at (2.0, 1.0, 2.0) turned", Session.Show("Rooms/office"));
+        Assert.Contains("virusSign_tray (inactive)", Session.Show("Rooms/kitchen"));
         Grain grain;
         Scene<PostProcessVolume>().profile.TryGetSettings(out grain);
         Assert.True(grain.enabled.value);
@@ -171,7 +171,7 @@ public class WorldTests
         // the sign removes it.
         log = Session.Run("click virusViewButton", "enter virusBonus_office", "wait 0.1");
         Assert.Contains("[particles] virus_stagerMarieNurse stop", log);
-        Assert.Contains("virusSign_handrail (inactive)", Session.Show("hall"));
+        Assert.Contains("virusSign_handrail (inactive)", Session.Show("Rooms/hall"));
         Assert.False(grain.enabled.value);
         Assert.Contains("virusSignButton(Clone) (inactive)", Session.Show("virusSignButtons"));
         Session.Run("exit virusBonus_office", "wait 0.1");
