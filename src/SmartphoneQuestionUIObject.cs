@@ -34,8 +34,15 @@ public class SmartphoneQuestionUIObject : MonoBehaviour
 	/// </summary>
 	public void OnClick()
 	{
-		// Load corresponding exchange
-		SmartphoneUI.Instance.LoadExchange(exchange);
+		// Load corresponding exchange, on the canvas of its talk
+		if (canvas == "smartphone")
+		{
+			SmartphoneUI.Instance.LoadExchange(exchange);
+		}
+		else
+		{
+			TalksUI.Instance.LoadExchange(exchange);
+		}
 
 		// Play button click
 		SoundManager.Instance.PlaySound ("buttonPhoneClick");

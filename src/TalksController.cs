@@ -92,9 +92,13 @@ public class TalksController : MonoBehaviour
         Talking = false;
         if(comeBackToPlayer_)
         {
+            // Undo the start of the talk: play mode, the camera back on the player, the player model shown
+            UIEventManager.TriggerEvent("PlayMod");
+            CameraController.Instance.StopTalk();
+            PlayerController.Instance.PlayerModelVisibilityToggle(true);
         }
-        // Every stop puts the TransmitionMiniGame player step back to 0.
-        TransmitionMiniGame.Instance.SetPlayerStep(0);
+        // Every stop puts the TransmitionMiniGame player step back to 0, once that game has started.
+        TransmitionMiniGame.Instance?.SetPlayerStep(0);
     }
 
     public void SequenceGoalTaskAchieved(string taskName_)

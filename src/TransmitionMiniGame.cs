@@ -65,8 +65,20 @@ public class TransmitionMiniGame : MiniGame
         playerTalkLevel = TalksController.Instance.GetTalk("stagerRogerJasper").talkLevel;
     }
 
+    /// <summary>
+    /// Called as each talk ends. Once this game's talk is over, the player comes back to the
+    /// game's view, where the transmission can be validated.
+    /// </summary>
     public void SetPlayerStep(int step_)
     {
+        if (playerTalkLevel != string.Empty)
+        {
+            playerTalkLevel = string.Empty;
+            UIEventManager.TriggerEvent("MiniGame");
+            PlayerController.Instance.PlayerModelVisibilityToggle(false);
+            ConsultingExperts(false);
+            MiniGamesUI.Instance.SetupOptions(MiniGamesUIOptions.validate);
+        }
     }
 
     /// <summary>

@@ -81,11 +81,17 @@ public class GameConsole
 
     /// <summary>
     /// An object by its name anywhere in the scene, or by a path of names joined by '/'; an
-    /// active one is preferred.
+    /// active one is preferred. "PATH[N]" is the Nth active object that PATH names (the clones of a list).
     /// </summary>
     public static GameObject FindObject(string path_)
     {
+        string[] parts = path_.TrimEnd(']').Split('[');
+        path_ = parts[0];
         GameObject[] matches = Engine.SceneObjects().Where(go => go.name == path_ || (path_.Contains("/") && Engine.PathMatches(go, path_))).ToArray();
+        if (parts.Length > 1)
+        {
+            return matches.Where(go => go.activeInHierarchy).ElementAtOrDefault(int.Parse(parts[1]) - 1);
+        }
         return matches.FirstOrDefault(go => go.activeInHierarchy) ?? matches.FirstOrDefault();
     }
 
