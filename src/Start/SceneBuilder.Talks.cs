@@ -140,14 +140,12 @@ public static partial class SceneBuilder
             ButtonTo(help, page + "Button", phone, "SwitchHelpPage", page);
         }
 
-        // The missions of each playing sequence, and the current mini-game.
+        // The missions list of the scenario's goals shows in the missions tab; the current mini-game in its tab.
         RectTransform missions = UI("missions", tabs, false);
-        RectTransform missionsList = UI("missionsListUI", missions);
-        RectTransform episode1 = UI("episode1", missionsList);
-        RectTransform episode2 = UI("episode2", missionsList);
-        UI("morning", episode1);
-        UI("afternoon", episode1);
-        UI("visit", episode2);
+        if (Get(phone, "missionsListUI") is RectTransform missionsList)
+        {
+            missionsList.SetParent(missions, false);
+        }
         RectTransform miniGameTab = UI("miniGame", tabs, false);
         foreach (string text in new[] { "miniGameName", "miniGameDescription", "pointsText" })
         {
@@ -163,9 +161,6 @@ public static partial class SceneBuilder
         Set(phone, "talkTab", talk);
         Set(phone, "miniGameTab", miniGameTab);
         Set(phone, "playerProfil", playerProfil);
-        Set(phone, "missionsListUI", missionsList);
-        Set(phone, "episode1missionsListUI", episode1);
-        Set(phone, "episode2missionsListUI", episode2);
         Set(phone, "demoPanelTransform", UI("demoPanel", phoneCanvas, false));
         Set(phone, "helpPages", helpPages);
         Set(phone, "subjectsContent", UI("subjectsContent", help));
