@@ -66,8 +66,8 @@ public class TransmitionMiniGame : MiniGame
     }
 
     /// <summary>
-    /// Called as each talk ends. Once this game's talk is over, the player comes back to the
-    /// game's view, where the transmission can be validated.
+    /// Called with 0 as each talk ends. Once this game's talk is over, the player is back at the
+    /// game's first step, its view, where the transmission can be validated.
     /// </summary>
     public void SetPlayerStep(int step_)
     {
