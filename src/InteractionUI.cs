@@ -59,10 +59,12 @@ public class InteractionUI : MonoBehaviour
 
     private void ShowUI()
     {
+        interactionUIPanel.gameObject.SetActive(true);
     }
 
     private void HideUI()
     {
+        interactionUIPanel.gameObject.SetActive(false);
     }
 
     #region Public

@@ -70,6 +70,9 @@ public class RoomsController : MonoBehaviour
     {
         if (currentRoom.roomName == roomName_)
         {
+            Debug.LogFormat("Exiting room {0}...", roomName_);
+            currentRoom = null;
+            RoomsUI.Instance.ChangeRoomColor(string.Empty);
         }
     }
 
