@@ -43,7 +43,7 @@ public class ScenarioTests
     public void SequencesLeadFromThePlayingMorningThroughTheTheaterToTheGlobalFeedbackAndTheEnd()
     {
         Session.Start("call MainMenuUI.StartGame", "wait 0.1");
-        Assert.True(Find("HelpSlides/mainUI/slides/welcome").activeInHierarchy);
+        Assert.True(Find("slides/welcome").activeInHierarchy);
         Assert.True(Find("Rooms/office").activeSelf);
         Assert.False(Find("Rooms/kitchen").activeSelf);
         Assert.True(Find("hallDoors_opened").activeSelf);
@@ -76,7 +76,7 @@ public class ScenarioTests
         log = Session.Run(AchieveAll()) + Session.Run("wait 2");
         Assert.Contains("Starting feedback...", log);
         Assert.True(Find("feedbackCanvas").activeSelf);
-        Assert.Equal("Virus signs found: 0/7", Text("virusSignsUI/titleText"));
+        Assert.Equal("Virus signs found: 0/7", Text("feedbackVirusSignsUI/titleText"));
         log = Session.Run("click quitButton");
         Assert.False(Find("feedbackCanvas").activeSelf);
         Assert.Contains("Warning: This is the end of the game.", log);
@@ -88,15 +88,15 @@ public class ScenarioTests
         Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp");
         string log = Session.Run("click morningRound/button");
         Assert.Contains("Highlighting goal morningRoundInformer...", log);
-        Assert.Equal("The morning round", Text("missionNameText"));
+        Assert.Equal("The morning round", Text("goalNameText"));
         Assert.True(Find("pinsUI/morningRound").activeSelf);
 
         log = Session.Run("call ScenarioController.SequenceGoalTaskAchieved unknownTask");
         Assert.Contains("Warning: Couldn't find task unknownTask in current sequence...", log);
         Session.Run("call ScenarioController.SequenceGoalTaskAchieved washHands");
-        Assert.Equal(new[] { "Greet the residents" }, Find("scrollViewContent/morningRound/tasksLayout").GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Equal(new[] { "Greet the residents" }, Find("goalsContent/morningRound/tasksLayout").GetComponentsInChildren<Text>().Select(t => t.text));
         Session.Run("call ScenarioController.SequenceGoalTaskAchieved greetResidents");
-        Assert.Equal(new[] { "Report to Marie" }, Find("scrollViewContent/morningRound/tasksLayout").GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Equal(new[] { "Report to Marie" }, Find("goalsContent/morningRound/tasksLayout").GetComponentsInChildren<Text>().Select(t => t.text));
         Assert.False(Find("missionsLineUI/episode1/morning/morningRound/done").activeSelf);
 
         log = Session.Run("call ScenarioController.SequenceGoalTaskAchieved reportToMarie");
@@ -128,26 +128,26 @@ public class ScenarioTests
         Assert.Equal("0:02", Text("timeLapsedText"));
         // The help slides freeze the player: collapsing is ignored.
         Session.Run("click collapseButton");
-        Assert.True(Find("BottomDashboardUI/mainUI/extendedUI").activeSelf);
+        Assert.True(Find("dashboardUI/extendedUI").activeSelf);
 
         Session.Run("click controlsTab");
         Assert.True(Find("slides/controls").activeSelf);
         Assert.False(Find("slides/welcome").activeSelf);
-        Assert.Equal("Move with the arrows; click a label to act.", Text("slides/controls/text"));
-        string log = Session.Run("click HelpSlides/mainUI/closeButton");
+        Assert.Equal("Move with the arrows; click a label to act.", Text("slides/controls/slideText"));
+        string log = Session.Run("click closeHelpButton");
         Assert.Contains("Event PlayMod triggered !", log);
-        Assert.False(Find("HelpSlides/mainUI").activeSelf);
+        Assert.False(Find("helpSlidesUI").activeSelf);
 
         Session.Run("call PlayerController.AddToPlayerScore 12.9", "click collapseButton");
-        Assert.False(Find("BottomDashboardUI/mainUI/extendedUI").activeSelf);
+        Assert.False(Find("dashboardUI/extendedUI").activeSelf);
         Assert.True(Find("collapsedUI").activeSelf);
         Session.Run("click expandButton");
         Assert.Equal("12", Text("globalScoreText"));
 
         Session.Run("call ScenarioController.NextSequence false");
-        Assert.False(Find("BottomDashboardUI/mainUI").activeSelf);
+        Assert.False(Find("dashboardUI").activeSelf);
         Session.Run("call TheaterController.SequenceIsFinished");
-        Assert.True(Find("BottomDashboardUI/mainUI").activeSelf);
+        Assert.True(Find("dashboardUI").activeSelf);
     }
 
     [Fact]
@@ -235,11 +235,11 @@ public class ScenarioTests
         goal.TaskCompleted("unknown");
         Session.Run("wait 0.1");
         Assert.Equal(1, goal.completionLevel);
-        Assert.Empty(Find("scrollViewContent/levels/tasksLayout").GetComponentsInChildren<Text>());
+        Assert.Empty(Find("goalsContent/levels/tasksLayout").GetComponentsInChildren<Text>());
         goal.TaskCompleted("c");
         Assert.Equal(2, goal.completionLevel);
         Session.Run("wait 0.1");
-        Assert.Equal(new[] { "<d>" }, Find("scrollViewContent/levels/tasksLayout").GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Equal(new[] { "<d>" }, Find("goalsContent/levels/tasksLayout").GetComponentsInChildren<Text>().Select(t => t.text));
     }
 
     [Fact]

@@ -66,7 +66,7 @@ public static partial class SceneBuilder
         // The bottom dashboard: time, score, the missions line of each sequence, the final
         // objective, collapse and expand.
         BottomDashboardUI dashboard = Scene<BottomDashboardUI>();
-        RectTransform mainUI = UI("mainUI", dashboard.transform);
+        RectTransform mainUI = UI("dashboardUI", dashboard.transform);
         RectTransform extended = UI("extendedUI", mainUI);
         RectTransform collapsed = UI("collapsedUI", mainUI, false);
         RectTransform missionsLine = UI("missionsLineUI", extended);
@@ -87,17 +87,17 @@ public static partial class SceneBuilder
         // per goal of each sequence on the dashboard and on the smartphone, from scenario.xml.
         SequenceGoalUI goalUI = Scene<SequenceGoalUI>();
         RectTransform description = UI("missionDescriptionUI", goalUI.transform);
-        Set(goalUI, "missionNameText", Label(description, "missionNameText"));
-        Set(goalUI, "missionDescriptionText", Label(description, "missionDescriptionText"));
-        ButtonTo(description, "closeButton", goalUI, "HideMissionDescription");
+        Set(goalUI, "missionNameText", Label(description, "goalNameText"));
+        Set(goalUI, "missionDescriptionText", Label(description, "goalDescriptionText"));
+        ButtonTo(description, "closeDescriptionButton", goalUI, "HideMissionDescription");
         RectTransform pins = UI("pinsUI", goalUI.transform);
         RectTransform smartphoneMissions = UI("smartphoneMissionsUI", Scene<SmartphoneUI>().transform);
-        Set(goalUI, "scrollViewContent", UI("scrollViewContent", goalUI.transform));
+        Set(goalUI, "scrollViewContent", UI("goalsContent", goalUI.transform));
         Set(goalUI, "dashboardMissionLineUI", missionsLine);
         Set(goalUI, "smartphoneDashboardMissionsUI", smartphoneMissions);
         Set(goalUI, "missionDescriptionUI", description);
         Set(goalUI, "pinsUI", pins);
-        Set(goalUI, "help", UI("help", goalUI.transform, false));
+        Set(goalUI, "help", UI("goalsHelp", goalUI.transform, false));
         Set(goalUI, "currentGoalText", Label(goalUI.transform, "currentGoalText"));
         Set(Scene<SmartphoneUI>(), "missionsListUI", smartphoneMissions);
         XmlDocument scenarioXml = new XmlDocument();
@@ -109,8 +109,8 @@ public static partial class SceneBuilder
             UI(episodeName, smartphoneMissions);
             foreach (XmlNode sequence in episode.SelectNodes("sequences/sequence"))
             {
-                RectTransform dashboardSequence = UI(sequence.Attributes["Name"].Value, missionsLine.Find(episodeName));
-                RectTransform smartphoneSequence = UI(sequence.Attributes["Name"].Value, smartphoneMissions.Find(episodeName));
+                RectTransform dashboardSequence = UI(sequence.Attributes["Name"].Value, missionsLine.Find(episodeName), false);
+                RectTransform smartphoneSequence = UI(sequence.Attributes["Name"].Value, smartphoneMissions.Find(episodeName), false);
                 foreach (XmlNode goal in sequence.SelectNodes("sequenceGoals/sequenceGoal"))
                 {
                     string goalName = goal.Attributes["Name"].Value;
@@ -142,14 +142,14 @@ public static partial class SceneBuilder
 
         // The help slides: the welcome tab and the others, and the close button back to play.
         HelpSlides help = Scene<HelpSlides>();
-        RectTransform helpMain = UI("mainUI", help.transform);
+        RectTransform helpMain = UI("helpSlidesUI", help.transform);
         RectTransform slides = UI("slides", helpMain);
-        foreach (string slide in new[] { "welcome", "controls", "missions" })
+        foreach (string slide in new[] { "welcome", "controls", "dashboard" })
         {
-            Add<LocaliseMe>(Label(UI(slide, slides, false), "text", "help_" + slide).gameObject);
+            Add<LocaliseMe>(Label(UI(slide, slides, false), "slideText", "help_" + slide).gameObject);
             ButtonTo(helpMain, slide + "Tab", help, "SwitchTab", slide);
         }
-        ButtonTo(helpMain, "closeButton", help, "DisableHelp");
+        ButtonTo(helpMain, "closeHelpButton", help, "DisableHelp");
         Set(help, "mainUI", helpMain);
         Set(help, "slides", slides);
         Set(help, "backgroundDarkener", UI("backgroundDarkener", help.transform, false));
@@ -162,7 +162,7 @@ public static partial class SceneBuilder
         {
             Label(feedbackCanvas, text);
         }
-        RectTransform virusSigns = UI("virusSignsUI", feedbackCanvas);
+        RectTransform virusSigns = UI("feedbackVirusSignsUI", feedbackCanvas);
         Label(virusSigns, "titleText");
         Label(virusSigns, "feedbackText");
         Set(feedbackUI, "feedbackCanvas", feedbackCanvas);
