@@ -50,7 +50,8 @@ public class ScenarioTests
         Assert.False(Find("hallDoors_closed").activeSelf);
         Assert.True(Find("missionsLineUI/episode1/morning").activeSelf);
         Assert.False(Find("missionsLineUI/episode1/afternoon").activeSelf);
-        Assert.True(Find("smartphoneMissionsUI/episode1/morning").activeSelf);
+        Transform phoneMissions = (Transform)SceneBuilder.Get(SmartphoneUI.Instance, "missionsListUI");
+        Assert.True(phoneMissions.Find("episode1").Find("morning").gameObject.activeSelf);
         Assert.Equal(Position("morningStart"), Position("player"));
 
         // All goals achieved: the ending is placed at its position, with a path to it.
