@@ -97,8 +97,8 @@ public class TalksController : MonoBehaviour
             CameraController.Instance.StopTalk();
             PlayerController.Instance.PlayerModelVisibilityToggle(true);
         }
-        // Every stop puts the TransmitionMiniGame player step back to 0, once that game has started.
-        TransmitionMiniGame.Instance?.SetPlayerStep(0);
+        // Every stop puts the TransmitionMiniGame player step back to 0.
+        TransmitionMiniGame.Instance.SetPlayerStep(0);
     }
 
     public void SequenceGoalTaskAchieved(string taskName_)

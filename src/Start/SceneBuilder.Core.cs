@@ -118,9 +118,11 @@ public static partial class SceneBuilder
         Obj("ScenarioController", managers).AddComponent<ScenarioController>();
         GameObject miniGames = Obj("MiniGamesController", managers);
         miniGames.AddComponent<MiniGamesController>();
+        // Every mini-game is active when the scene loads, so that each one runs its Start; the
+        // setup of each sequence then keeps only its own.
         foreach (string episode in new[] { "episode1", "episode2" })
         {
-            Obj(episode, miniGames.transform, false);
+            Obj(episode, miniGames.transform);
         }
         Obj("morning", miniGames.transform.Find("episode1"));
         Obj("afternoon", miniGames.transform.Find("episode1"));

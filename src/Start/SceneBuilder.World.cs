@@ -42,9 +42,6 @@ public static partial class SceneBuilder
         Add<LocomotionSimpleAgent>(visitor, ("agentModel", visitor.transform.Find("body").gameObject));
         Add<WalkingStagerRoutine>(visitor, ("walkingPoints", walkingPoints));
 
-        // A stager held by the morning's background talk until a cutscene frees it.
-        Set(Scene<NearnessController>(), "exclusionsList", new List<string> { "stagerRogerJasper" });
-
         // The stagers' debug list (LeftShift+S): one line per stager that AddStager registers.
         StagersDebugUI stagersDebugUI = Scene<StagersDebugUI>();
         RectTransform stagerDebugUIPanel = UI("stagerDebugUIPanel", stagersDebugUI.transform);
