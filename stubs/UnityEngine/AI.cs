@@ -41,8 +41,6 @@ namespace UnityEngine.AI
 
         public float remainingDistance { get { return hasTarget ? Vector3.Distance(nextPosition, target) : 0f; } }
 
-        public bool SetDestination(Vector3 target_) { destination = target_; return true; }
-
         internal override void EngineUpdate()
         {
             if (!placed) { simulated = transform.position; placed = true; }

@@ -2,8 +2,5 @@
 // using line and calls nothing of.
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool condition) { if (!condition) Debug.LogError("Assertion failed"); }
-    }
+    public static class Assert { }
 }

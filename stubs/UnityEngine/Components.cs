@@ -39,7 +39,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool playOnAwake;
         [NonSerialized] float playedFor;
         [NonSerialized] bool playing;
         [NonSerialized] bool paused;
@@ -87,7 +86,6 @@ namespace UnityEngine
         readonly string url;
         public WWW(string url) { this.url = url; }
         public bool isDone { get { return true; } }
-        public string error { get { return File.Exists(url) ? null : "File not found: " + url; } }
 
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
         {
@@ -123,9 +121,7 @@ namespace UnityEngine
 
         public void SetBool(string parameter, bool value) { parameters[parameter] = value; }
         public void SetFloat(string parameter, float value) { parameters[parameter] = value; }
-        public void SetInteger(string parameter, int value) { parameters[parameter] = value; }
         public bool GetBool(string parameter) { return parameters.TryGetValue(parameter, out object v) && (bool)v; }
-        public float GetFloat(string parameter) { return parameters.TryGetValue(parameter, out object v) ? (float)v : 0f; }
 
         internal override void EngineUpdate()
         {
@@ -147,7 +143,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger = true;
     }
 
     public class SphereCollider : Collider
@@ -212,14 +207,12 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material[] materials = new Material[0];
     }
 
     public class MeshRenderer : Renderer { }
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Material sharedMaterial;
     }
 
     public class LineRenderer : Renderer
@@ -227,7 +220,6 @@ namespace UnityEngine
         [NonSerialized] public Vector3[] points = new Vector3[0];
         public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
     }
 
     public class ParticleSystem : Component
@@ -256,5 +248,5 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
+    public enum DepthTextureMode { None }
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float time { get; internal set; }
-        public static float fixedDeltaTime { get { return deltaTime; } }
     }
 
     public enum KeyCode { None, Escape, Space, Return, LeftShift, RightShift, S, H, Tab, Mouse0 }
@@ -72,8 +71,6 @@ namespace UnityEngine
         public static bool isEditor { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
         public static string streamingAssetsPath { get { return Path.Combine(Resources.RootPath, "StreamingAssets"); } }
-
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
     public static class Resources

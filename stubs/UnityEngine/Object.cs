@@ -136,16 +136,6 @@ namespace UnityEngine
             foreach (Transform child in go.transform.children) CollectInChildren(child.gameObject, includeInactive, found);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
@@ -167,7 +157,6 @@ namespace UnityEngine
             return Engine.SceneObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -186,7 +175,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObjectRef.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.SendMessage(methodName, value, options); }
 
         // A per-frame hook for the engine's own components (animator, agent, audio).
@@ -225,11 +213,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

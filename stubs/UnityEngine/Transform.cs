@@ -72,7 +72,6 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 translation) { position += rotation * translation; }
 
         public void LookAt(Vector3 worldPosition)
         {
@@ -85,11 +84,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
-        public void SetAsLastSibling() { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Insert(0, this); } }
-        public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
-
-        public Transform root { get { return parentRef == null ? this : parentRef.root; } }
 
         // Finds a child by name, or a descendant by a path of names joined by '/', inactive ones too.
         public Transform Find(string path)
@@ -124,6 +118,5 @@ namespace UnityEngine
         public Vector2 sizeDelta;
         public Vector2 anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin, offsetMax;
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
     }
 }

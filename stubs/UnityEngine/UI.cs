@@ -20,15 +20,11 @@ namespace UnityEngine.UI
         // As Unity's Text, null is kept as an empty text.
         string content = string.Empty;
         public string text { get { return content; } set { content = value ?? string.Empty; } }
-        public FontStyle fontStyle;
     }
-
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class RawImage : MaskableGraphic
@@ -38,15 +34,14 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color normalColor, highlightedColor, pressedColor;
+        public float colorMultiplier;
     }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
         public ColorBlock colors;
-        public Graphic targetGraphic;
     }
 
     public class Button : Selectable
@@ -62,7 +57,6 @@ namespace UnityEngine.UI
 
         public IEnumerable<Toggle> ActiveToggles() { return Members().Where(t => t.isOn); }
         public bool AnyTogglesOn() { return Members().Any(t => t.isOn); }
-        public void SetAllTogglesOff() { foreach (Toggle t in Members()) t.isOn = false; }
 
         IEnumerable<Toggle> Members()
         {
@@ -98,7 +92,6 @@ namespace UnityEngine.UI
         [Serializable] public class OptionData
         {
             public string text;
-            public Sprite image;
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
@@ -124,7 +117,6 @@ namespace UnityEngine.UI
         }
 
         public void AddOptions(List<string> newOptions) { options.AddRange(newOptions.Select(o => new OptionData(o))); RefreshShownValue(); }
-        public void AddOptions(List<OptionData> newOptions) { options.AddRange(newOptions); RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
 
         public void RefreshShownValue()
@@ -136,10 +128,8 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         [SerializeField] string m_Text = string.Empty;
 
         public string text
@@ -184,9 +174,6 @@ namespace UnityEngine.UI
     }
 
 
-    public class CanvasGroup : Behaviour { public float alpha = 1f; }
     public class LayoutGroup : Behaviour { public TextAnchor childAlignment; }
-    public class VerticalLayoutGroup : LayoutGroup { }
     public class HorizontalLayoutGroup : LayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { }
 }
