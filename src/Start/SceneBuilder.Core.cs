@@ -130,32 +130,20 @@ public static partial class SceneBuilder
 
         // The stereotypes mini-game runs in every sequence: the nearness area and the labels ask it.
         Obj("StereotypesMiniGame", managers).AddComponent<StereotypesMiniGame>();
-        Obj("StagersController", managers).AddComponent<StagersController>();
-        Obj("TalksController", managers).AddComponent<TalksController>();
-        Obj("SmartphoneController", managers).AddComponent<SmartphoneController>();
-        Obj("CutscenesController", managers).AddComponent<CutscenesController>();
-        Obj("BackgroundTalksController", managers).AddComponent<BackgroundTalksController>();
-        Obj("FeedbacksController", managers).AddComponent<FeedbacksController>();
-        Obj("TheaterController", managers).AddComponent<TheaterController>();
-        Obj("InventoryController", managers).AddComponent<InventoryController>();
-        Obj("VirusViewController", managers).AddComponent<VirusViewController>();
-        Obj("InteractionController", managers).AddComponent<InteractionController>();
-        Obj("MainMenuController", managers).AddComponent<MainMenuController>();
+        foreach (System.Type controller in new[] { typeof(StagersController), typeof(TalksController), typeof(SmartphoneController),
+            typeof(CutscenesController), typeof(BackgroundTalksController), typeof(FeedbacksController), typeof(TheaterController),
+            typeof(InventoryController), typeof(VirusViewController), typeof(InteractionController), typeof(MainMenuController) })
+        {
+            Obj(controller.Name, managers).AddComponent(controller);
+        }
 
         // The user interface, under the main canvas.
-        UI("MainMenuUI", canvas).gameObject.AddComponent<MainMenuUI>();
-        UI("BottomDashboardUI", canvas).gameObject.AddComponent<BottomDashboardUI>();
-        UI("SequenceGoalUI", canvas).gameObject.AddComponent<SequenceGoalUI>();
-        UI("SmartphoneUI", canvas).gameObject.AddComponent<SmartphoneUI>();
-        UI("MiniGamesUI", canvas).gameObject.AddComponent<MiniGamesUI>();
-        UI("FeedbackUI", canvas).gameObject.AddComponent<FeedbackUI>();
-        UI("TalksUI", canvas).gameObject.AddComponent<TalksUI>();
-        UI("CutscenesUI", canvas).gameObject.AddComponent<CutscenesUI>();
-        UI("TheaterUI", canvas).gameObject.AddComponent<TheaterUI>();
-        UI("HelpSlides", canvas).gameObject.AddComponent<HelpSlides>();
-        UI("InteractionUI", canvas).gameObject.AddComponent<InteractionUI>();
-        UI("RoomsUI", canvas).gameObject.AddComponent<RoomsUI>();
-        UI("InventoryUI", canvas).gameObject.AddComponent<InventoryUI>();
+        foreach (System.Type ui in new[] { typeof(MainMenuUI), typeof(BottomDashboardUI), typeof(SequenceGoalUI), typeof(SmartphoneUI),
+            typeof(MiniGamesUI), typeof(FeedbackUI), typeof(TalksUI), typeof(CutscenesUI), typeof(TheaterUI), typeof(HelpSlides),
+            typeof(InteractionUI), typeof(RoomsUI), typeof(InventoryUI) })
+        {
+            UI(ui.Name, canvas).gameObject.AddComponent(ui);
+        }
         PostProcessProfile profile = new PostProcessProfile();
         profile.settings.Add(new Grain());
         PostProcessVolume volume = Obj("postProcessVolume", world).AddComponent<PostProcessVolume>();
