@@ -9,14 +9,13 @@ public static partial class SceneBuilder
     {
         Transform rooms = world.Find("Rooms");
 
-        // The stagers: a routine or a posture each, a face that blinks and talks, virus particles
-        // (played for the contaminated ones, as stagers.xml says) and their materials.
-        foreach ((string stagerName, int contamination, StagerRoutines routine, bool sitted, Gender gender) in new[] {
-            ("stagerRogerJasper", 1, StagerRoutines.none, true, Gender.male), ("stagerMarieNurse", 0, StagerRoutines.workingOnComputer, false, Gender.female),
-            ("stagerPaulCook", 0, StagerRoutines.talking, false, Gender.male), ("stagerLucieVisitor", 2, StagerRoutines.none, false, Gender.female) })
+        // The stagers: a routine or a posture each, a face that blinks and talks, and virus
+        // particles (played for the contaminated ones, as stagers.xml says).
+        foreach ((string stagerName, StagerRoutines routine, bool sitted, Gender gender) in new[] {
+            ("stagerRogerJasper", StagerRoutines.none, true, Gender.male), ("stagerMarieNurse", StagerRoutines.workingOnComputer, false, Gender.female),
+            ("stagerPaulCook", StagerRoutines.talking, false, Gender.male), ("stagerLucieVisitor", StagerRoutines.none, false, Gender.female) })
         {
             Stager stager = GameObject.Find(stagerName).GetComponent<Stager>();
-            stager.contaminationLevel = contamination;
             Transform face = Obj("face", stager.transform).transform;
             Add<FaceSwapper>(stager.gameObject, ("stagerEyes", Obj("eyes", face)), ("stagerClosedEyes", Obj("closedEyes", face)),
                 ("stagerMouth", Obj("mouth", face)), ("stagerClosedMouth", Obj("closedMouth", face)), ("userBlinkingTime", 0.2f));
@@ -26,8 +25,6 @@ public static partial class SceneBuilder
             Set(stager, "stagerGender", gender);
             Set(stager, "renderer", Obj("body", stager.transform).AddComponent<SkinnedMeshRenderer>());
             Set(stager, "particles", new List<ParticleSystem> { Obj("virus_" + stagerName, stager.transform).AddComponent<ParticleSystem>() });
-            Set(stager, "illMat1", new Material { name = "illMat1", color = new Color(0.6f, 0.8f, 0.4f) });
-            Set(stager, "normalMat", new Material { name = "normalMat" });
         }
 
         // The visitor walks the garden's path in a loop; its animator moves it where the agent goes.
@@ -120,19 +117,12 @@ public static partial class SceneBuilder
 
         // The correction mini-games send their start and end animation names to their own object:
         // one module per name, playing it on the animator of the game's object in the room.
-        foreach (MiniGame miniGame in Resources.FindObjectsOfTypeAll<MiniGame>())
+        foreach (MiniGame miniGame in new MiniGame[] { Scene<LookAndCheckMiniGame>(), Scene<MultipleSelectionsMiniGame>() })
         {
-            if ((miniGame is LookAndCheckMiniGame || miniGame is MultipleSelectionsMiniGame) && miniGame.miniGamePositionForPath != null)
+            Animator animator = miniGame.miniGamePositionForPath.gameObject.AddComponent<Animator>();
+            foreach (string field in new[] { "startAnimationName", "endAnimationName" })
             {
-                GameObject prop = miniGame.miniGamePositionForPath.gameObject;
-                Animator animator = prop.GetComponent<Animator>() ?? prop.AddComponent<Animator>();
-                foreach (string field in new[] { "startAnimationName", "endAnimationName" })
-                {
-                    if (!string.IsNullOrEmpty((string)Get(miniGame, field)))
-                    {
-                        Add<AnimationModule>(miniGame.gameObject, ("animator", animator), ("animationName", Get(miniGame, field)));
-                    }
-                }
+                Add<AnimationModule>(miniGame.gameObject, ("animator", animator), ("animationName", Get(miniGame, field)));
             }
         }
     }
