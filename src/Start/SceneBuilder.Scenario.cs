@@ -81,7 +81,7 @@ public static partial class SceneBuilder
         Set(dashboard, "episodeEndPanelUI", endPanel);
         Set(dashboard, "timeLapsedText", Label(extended, "timeLapsedText"));
         Set(dashboard, "globalScoreText", Label(extended, "globalScoreText"));
-        Set(dashboard, "smartphoneDashboardButton", ButtonTo(mainUI, "smartphoneDashboardButton", null, null));
+        Set(dashboard, "smartphoneDashboardButton", ButtonTo(mainUI, "smartphoneDashboardButton", Scene<SmartphoneController>(), "StartConsultingExperts"));
 
         // The goals: their list with tasks, the description, the map pins, and one mission line
         // per goal of each sequence on the dashboard and on the smartphone, from scenario.xml.

@@ -86,15 +86,6 @@ public static partial class SceneBuilder
         Set(controller, "smartphonePos", smartphonePos);
         Set(controller, "camPos", Obj("smartphoneCamPos", player.transform).transform);
 
-        // The dashboard's button opens the phone.
-        BottomDashboardUI dashboard = Scene<BottomDashboardUI>();
-        Button dashboardButton = (Button)Get(dashboard, "smartphoneDashboardButton") ?? ButtonTo(dashboard.transform, "smartphoneDashboardButton", null, null);
-        Set(dashboard, "smartphoneDashboardButton", dashboardButton);
-        if (dashboardButton.onClick.persistentCalls.Count == 0)
-        {
-            dashboardButton.onClick.AddPersistentCall(controller, "StartConsultingExperts");
-        }
-
         SmartphoneUI phone = Scene<SmartphoneUI>();
         RectTransform phoneCanvas = UI("smartphoneCanvas", phone.transform);
         RectTransform tabs = UI("tabs", phoneCanvas);
@@ -142,10 +133,7 @@ public static partial class SceneBuilder
 
         // The missions list of the scenario's goals shows in the missions tab; the current mini-game in its tab.
         RectTransform missions = UI("missions", tabs, false);
-        if (Get(phone, "missionsListUI") is RectTransform missionsList)
-        {
-            missionsList.SetParent(missions, false);
-        }
+        ((RectTransform)Get(phone, "missionsListUI")).SetParent(missions, false);
         RectTransform miniGameTab = UI("miniGame", tabs, false);
         foreach (string text in new[] { "miniGameName", "miniGameDescription", "pointsText" })
         {
