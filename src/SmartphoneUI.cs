@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Singleton phone UI; the last instance to run Awake becomes Instance. Templates load in Start,
-/// and contacts and profile are built lazily on the first open.
+/// and contacts and profile are built lazily on the first open of each sequence.
 /// </summary>
 public class SmartphoneUI : MonoBehaviour {
 	public static SmartphoneUI Instance { get; private set; }
@@ -198,7 +198,7 @@ public class SmartphoneUI : MonoBehaviour {
 		SwitchTab(tabName_);
 		SoundManager.Instance.PlaySound("phoneBoot");
 
-		// Runs only on the first open. Later opens reuse the contacts and profile built here.
+		// Runs only on the first open of a sequence. Later opens reuse the contacts and profile built here.
 		if(firstLoad) {
 			Setup();
 
@@ -273,6 +273,10 @@ public class SmartphoneUI : MonoBehaviour {
 	}
 
 	public void SwitchObjectives(string episodeName_, string sequenceName_) {
+		// A new sequence has its own experts: the next open builds its contacts.
+		ClearContacts();
+		firstLoad = true;
+
 		// Shows only the matching episode list and, inside it, only the matching sequence panel.
 		foreach(Transform episodeMissionList in missionsListUI) {
 			if(episodeMissionList.name == episodeName_) {
@@ -428,7 +432,8 @@ public class SmartphoneUI : MonoBehaviour {
 
 	private void ClearQuestionUIObjects() {
 		SmartphoneQuestionUIObject[] questionObjects = new SmartphoneQuestionUIObject[]{ };
-		questionObjects = smartphoneQuestionsContent.GetComponentsInChildren<SmartphoneQuestionUIObject>();
+		// Hidden ones too: the talk tab may be hidden while its questions are cleared.
+		questionObjects = smartphoneQuestionsContent.GetComponentsInChildren<SmartphoneQuestionUIObject>(true);
 
 		for(int i = 0; i < questionObjects.Length; i++) {
 			Destroy(questionObjects[i].gameObject);

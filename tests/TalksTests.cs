@@ -131,6 +131,22 @@ public class TalksTests
     }
 
     [Fact]
+    public void EachExpertsTalkListsItsOwnQuestionsOnceAndEachSequenceItsExperts()
+    {
+        string[] mathilde = { "When should I call you?" };
+        StartMorning("medical", "click smartphoneDashboardButton", "wait 1", "click menu/contactsButton",
+            "click expertUIObject(Clone)/sendMessageButton[1]", "click talk/backButton", "click expertUIObject(Clone)/sendMessageButton[2]");
+        Assert.Equal(mathilde, Questions("smartphoneQuestionsContent"));
+        Session.Run("click smartphoneCanvas/closeButton", "click smartphoneDashboardButton", "wait 1", "click menu/contactsButton", "click expertUIObject(Clone)/sendMessageButton[2]");
+        Assert.Equal(mathilde, Questions("smartphoneQuestionsContent"));
+
+        Session.Run("click smartphoneCanvas/closeButton", "call ScenarioController.NextSequence false", "call ScenarioController.NextSequence false",
+            "click smartphoneDashboardButton", "wait 1", "click menu/contactsButton");
+        Assert.Equal(2, GameConsole.FindObject("contactsLayout").transform.childCount);
+        Assert.Equal("Isabelle Criniere", Text("expertUIObject(Clone)/expertName[2]"));
+    }
+
+    [Fact]
     public void TheSequencerPlaysJasperIsIllThenItsMedicalActions()
     {
         StartAfternoon("kitchen", "sequencerTrigger");
