@@ -198,6 +198,7 @@ public class ScenarioController : MonoBehaviour
 
         if(!taskAchievedInCurrentSequence) {
             Debug.LogWarningFormat("Couldn't find task {0} in current sequence...", taskName_);
+            return;
         }
 
         // check if all goals are completed

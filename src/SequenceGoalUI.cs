@@ -37,6 +37,18 @@ public class SequenceGoalUI : MonoBehaviour
         HighlightPin("None");
     }
 
+    private void OnEnable()
+    {
+        UIEventManager.StartListening("HelpSlides", ShowHelp);
+        UIEventManager.StartListening("HideAllHelp", HideHelp);
+    }
+
+    private void OnDisable()
+    {
+        UIEventManager.StopListening("HelpSlides", ShowHelp);
+        UIEventManager.StopListening("HideAllHelp", HideHelp);
+    }
+
     private void HideUI()
     {
         dashboardMissionLineUI.gameObject.SetActive(false);
@@ -122,9 +134,10 @@ public class SequenceGoalUI : MonoBehaviour
 
     private void HighlightButton(string buttonName_)
     {
-        // Looks only at direct children of dashboardMissionLineUI; children without a "selected"
-        // child are left untouched.
-        foreach (RectTransform g in dashboardMissionLineUI.transform)
+        // Looks at the mission lines of the current episode and sequence; lines without a
+        // "selected" child are left untouched.
+        Transform currentsequence = dashboardMissionLineUI.Find(ScenarioController.Instance.GetCurrentEpisodeName()).Find(ScenarioController.Instance.GetCurrentSequenceName());
+        foreach (RectTransform g in currentsequence)
         {
             if(g.Find("selected")) {
                 if (g.name == buttonName_)

@@ -54,14 +54,9 @@ public class ScenarioTests
         Assert.True(phoneMissions.Find("episode1").Find("morning").gameObject.activeSelf);
         Assert.Equal(Position("morningStart"), Position("player"));
 
-        // All goals achieved: the ending is placed at its position, with a path to it.
+        // The morning's goals lead straight on to the theater.
         string log = Session.Run(AchieveAll());
         Assert.Contains("All goals have been completed...", log);
-        Assert.Equal(Position("morningEndingPos"), Position("morningEnding(Clone)"));
-        Assert.Equal(2, Find("waypoints").transform.childCount);
-        Assert.True(Find("episodeEndPanelUI").activeSelf);
-
-        log = Session.Run("call ScenarioController.NextSequence false", "wait 0.1");
         Assert.Contains("This is a theater sequence...", log);
         Assert.True(PlayerController.Instance.IsPlayerFrozen());
 
@@ -72,9 +67,22 @@ public class ScenarioTests
         Assert.True(Find("Rooms/kitchen").activeSelf);
         Assert.False(Find("Rooms/office").activeSelf);
         Assert.True(Find("missionsLineUI/episode1/afternoon").activeSelf);
+        Assert.True(Find("lookAndCheck/button").activeInHierarchy);
 
-        // The afternoon ends on the global feedback, whose quit button ends the episode.
-        log = Session.Run(AchieveAll()) + Session.Run("wait 2");
+        // The end of the episode: the ending is placed at its position, with a path to it; a
+        // stray task then changes nothing.
+        Session.Run(AchieveAll());
+        Assert.Equal(Position("afternoonEndingPos"), Position("afternoonEnding(Clone)"));
+        Assert.Equal(2, Find("waypoints").transform.childCount);
+        Assert.True(Find("episodeEndPanelUI").activeSelf);
+        Assert.False(Find("missionsLineUI").activeSelf);
+        log = Session.Run("call ScenarioController.SequenceGoalTaskAchieved talkToMarie");
+        Assert.DoesNotContain("All goals", log);
+
+        // Entering it plays the handover talk, then the global feedback, whose quit button ends
+        // the episode.
+        log = Session.Run("enter afternoonEnding(Clone)", "wait 4");
+        Assert.Contains("Background talk handover triggered...", log);
         Assert.Contains("Starting feedback...", log);
         Assert.True(Find("feedbackCanvas").activeSelf);
         Assert.Equal("Virus signs found: 0/7", Text("feedbackVirusSignsUI/titleText"));
@@ -89,6 +97,8 @@ public class ScenarioTests
         Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp");
         string log = Session.Run("click morningRound/button");
         Assert.Contains("Highlighting goal morningRoundInformer...", log);
+        Assert.True(Find("morningRound/selected").activeSelf);
+        Assert.False(Find("talkToMarie/selected").activeSelf);
         Assert.Equal("The morning round", Text("goalNameText"));
         Assert.True(Find("pinsUI/morningRound").activeSelf);
 
@@ -106,20 +116,21 @@ public class ScenarioTests
         Assert.False(Find("missionsLineUI/episode1/morning/morningRound/button").GetComponent<Button>().interactable);
         Assert.True(Find("smartphoneMissionsUI/episode1/morning/morningRound/done").activeSelf);
         Assert.False(Find("pinsUI/morningRound").activeSelf);
+        Assert.False(Find("morningRound/selected").activeSelf);
     }
 
     [Fact]
     public void APathIsDrawnFromThePlayerAndAWaypointReachedLeavesIt()
     {
-        Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp");
+        Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp", "call ScenarioController.NextSequence false", "call ScenarioController.NextSequence false");
         Session.Run(AchieveAll());
         Session.Run("wait 0.1");
         LineRenderer line = (LineRenderer)SceneBuilder.Get(ScenarioController.Instance, "waypointsLines");
-        Assert.Equal(new[] { Position("player"), Position("player"), Position("morningEndingPos") }, line.points);
+        Assert.Equal(new[] { Position("player"), Position("player"), Position("afternoonEndingPos") }, line.points);
 
         Session.Run("enter waypoint(Clone)", "wait 0.1");
         Assert.Equal(1, Find("waypoints").transform.childCount);
-        Assert.Equal(new[] { Position("player"), Position("morningEndingPos") }, line.points);
+        Assert.Equal(new[] { Position("player"), Position("afternoonEndingPos") }, line.points);
     }
 
     [Fact]
@@ -127,6 +138,7 @@ public class ScenarioTests
     {
         Session.Start("call MainMenuUI.StartGame", "wait 2");
         Assert.Equal("0:02", Text("timeLapsedText"));
+        Assert.True(Find("goalsHelp").activeSelf);
         // The help slides freeze the player: collapsing is ignored.
         Session.Run("click collapseButton");
         Assert.True(Find("dashboardUI/extendedUI").activeSelf);
@@ -137,6 +149,8 @@ public class ScenarioTests
         Assert.Equal("Move with the arrows; click a label to act.", Text("slides/controls/slideText"));
         string log = Session.Run("click closeHelpButton");
         Assert.Contains("Event PlayMod triggered !", log);
+        Assert.DoesNotContain("Warning", log);
+        Assert.False(Find("goalsHelp").activeSelf);
         Assert.False(Find("helpSlidesUI").activeSelf);
 
         Session.Run("call PlayerController.AddToPlayerScore 12.9", "click collapseButton");

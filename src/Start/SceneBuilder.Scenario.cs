@@ -18,12 +18,15 @@ public static partial class SceneBuilder
         waypoint.AddComponent<SphereCollider>();
         Prefab("waypoint", waypoint.transform);
 
-        // The morning's ending, placed at its position once the morning's goals are achieved.
-        Obj("morningEndingPos", positions).transform.position = new Vector3(12f, 0f, 4f);
-        GameObject ending = Obj("morningEnding");
+        // The end of episode 1, placed in the kitchen once the afternoon's goals are achieved:
+        // entering it plays the handover talk, then the global feedback.
+        Obj("afternoonEndingPos", positions).transform.position = new Vector3(22f, 0f, 4f);
+        GameObject ending = Obj("afternoonEnding");
+        ending.tag = "backgroundTalk";
         ending.AddComponent<BoxCollider>();
+        Add<BackgroundTalkTrigger>(ending, ("talkname", "handover"), ("startFeedBackWhenDone", true));
         Label(UI("informer", ending.transform), "text", "handover");
-        Prefab("morningEnding", ending.transform);
+        Prefab("afternoonEnding", ending.transform);
 
         // Where the global feedback sets the camera and the player, and the theater camera.
         Obj("feedbackCamPos", positions).transform.position = new Vector3(0f, 2f, -30f);
