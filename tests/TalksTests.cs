@@ -45,6 +45,8 @@ public class TalksTests
         Assert.Equal(new[] { "Who needs care this morning?", "Which protocol do we follow?", "Goodbye." }, Questions("directQuestionsContent"));
         Assert.False(GameConsole.FindObject("playerModel").activeSelf);
 
+        // An index before the end of a path is answered as a missing object.
+        Assert.Contains("no object named " + Question + "[1]/questionText", Session.Run("click " + Question + "[1]/questionText"));
         Session.Run("click " + Question + "[1]");
         Assert.Equal("Mr Jasper has a fever; we will watch him closely.", Text("directTalksUIPanel/answerText"));
         Assert.Equal(new[] { "Anything else?", "Goodbye." }, Questions("directQuestionsContent"));

@@ -90,7 +90,9 @@ public class GameConsole
         GameObject[] matches = Engine.SceneObjects().Where(go => go.name == path_ || (path_.Contains("/") && Engine.PathMatches(go, path_))).ToArray();
         if (parts.Length > 1)
         {
-            return matches.Where(go => go.activeInHierarchy).ElementAtOrDefault(int.Parse(parts[1]) - 1);
+            // An index that is not at the end of the path names no object.
+            int index;
+            return int.TryParse(parts[1], out index) ? matches.Where(go => go.activeInHierarchy).ElementAtOrDefault(index - 1) : null;
         }
         return matches.FirstOrDefault(go => go.activeInHierarchy) ?? matches.FirstOrDefault();
     }
