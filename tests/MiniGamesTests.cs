@@ -192,6 +192,11 @@ public class MiniGamesTests
         Assert.False(Active("authorizationScreen"));
         Assert.True(Active("protocolsScreen"));
 
+        // Pointing at a card shows its name and border, until the pointer leaves.
+        Session.Run("hover protocolVisitorBadges");
+        Assert.True(Active("protocolVisitorBadges/protocolNameText") && Active("protocolVisitorBadges/selectionBoarder"));
+        Session.Run("unhover protocolVisitorBadges");
+        Assert.False(Active("protocolVisitorBadges/protocolNameText") || Active("protocolVisitorBadges/selectionBoarder"));
         Session.Run("click protocolHandHygiene", "click protocolFallPrevention", "click protocolFireDrill", "click protocolFireDrill");
         Assert.True(Active("protocolHandHygiene/checkmark"));
         Assert.False(Active("protocolFireDrill/checkmark"));
@@ -217,18 +222,18 @@ public class MiniGamesTests
         CheckRemainingMistakes(4);
 
         // Pointing at a corrected protocol shows its feedback and counts it consulted.
-        Session.Run("call protocolFallPrevention:Protocol.ShowFeedback true");
+        Session.Run("hover protocolFallPrevention");
         Assert.True(Active("protocolsCanvas/correctionPanelUI/detailedFeedbackUI"));
         Assert.Equal("Fall prevention", TextOf("protocolsCanvas/correctionPanelUI/detailedFeedbackUI/feedbackTitleText"));
         Assert.Equal("Missing answer", TextOf("protocolsCanvas/correctionPanelUI/detailedFeedbackUI/answerTypeText"));
         Assert.True(Active("protocolsCanvas/correctionPanelUI/detailedFeedbackUI/missing"));
         CheckRemainingMistakes(3);
-        Session.Run("call protocolFallPrevention:Protocol.ShowFeedback false");
+        Session.Run("unhover protocolFallPrevention");
         Assert.False(Active("protocolsCanvas/correctionPanelUI/detailedFeedbackUI"));
         Assert.False(Active("protocolsCanvas/correctionPanelUI/detailedFeedbackUI/missing"));
         foreach (string protocol in new[] { "protocolHandHygiene", "protocolFireDrill", "protocolVisitorBadges" })
         {
-            Session.Run("call " + protocol + ":Protocol.ShowFeedback true", "call " + protocol + ":Protocol.ShowFeedback false");
+            Session.Run("hover " + protocol, "unhover " + protocol);
         }
         CheckRemainingMistakes(0);
     }

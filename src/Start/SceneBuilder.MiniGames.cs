@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class SceneBuilder
@@ -245,6 +246,17 @@ public static partial class SceneBuilder
             Set(protocol, "protocolName", protocolName);
             Set(protocol, "pointsValue", points);
             protocol.IsNecessary = necessary;
+            // Pointing at a card shows its name and border, and once corrected its feedback.
+            EventTrigger pointer = card.gameObject.AddComponent<EventTrigger>();
+            foreach ((EventTriggerType pointerEvent, bool shown) in new[] { (EventTriggerType.PointerEnter, true), (EventTriggerType.PointerExit, false) })
+            {
+                EventTrigger.Entry entry = new EventTrigger.Entry { eventID = pointerEvent };
+                foreach (string method in new[] { "ShowName", "ShowBoarder", "ShowFeedback" })
+                {
+                    entry.callback.AddPersistentCall(protocol, method, shown);
+                }
+                pointer.triggers.Add(entry);
+            }
             game.protocols.Add(protocol);
         }
 
