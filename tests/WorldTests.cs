@@ -191,12 +191,21 @@ public class WorldTests
     }
 
     [Fact]
-    public void TheGlobalFeedbackShowsTheSignsCount()
+    public void AllSevenBonusSignsAreFoundInEpisode1AndTheGlobalFeedbackCountsThem()
     {
-        Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp", "click virusViewButton",
-            "enter virusBonus_office", "wait 0.1", "click virusSignButton(Clone)");
+        Session.Start("call MainMenuUI.StartGame", "call HelpSlides.DisableHelp", "click virusViewButton");
+        string log = string.Empty;
+        foreach (string sign in new[] { "hall", "hallLift", "hallReception", "office", "officeDesk", "kitchenSink", "kitchenTable" })
+        {
+            if (sign == "kitchenSink")
+            {
+                Session.Run("call ScenarioController.NextSequence false", "call SequenceAnimationTool.AnimationEnded");
+            }
+            log = Session.Run("enter virusBonus_" + sign, "wait 0.1", "click virusSignButton(Clone)", "show virusSignButtons", "wait 2.1");
+        }
+        Assert.Contains("countText text=\"7/7\"", log);
         Scene<FeedbackUI>().InitializeUI(new List<Feedback>());
-        Assert.Contains("1/7", Session.Show("FeedbackUI"));
+        Assert.Contains("7/7", Session.Show("FeedbackUI"));
     }
 
     [Fact]

@@ -74,19 +74,22 @@ public static partial class SceneBuilder
             sign.AddComponent<Billboard>();
         }
 
-        // The bonus signs: entered near the player, they show a button over them while the view is
-        // on; its count goes up when clicked.
+        // The seven bonus signs that the count is out of, in episode 1's rooms: entered near the
+        // player, they show a button over them while the view is on; its count goes up when clicked.
         RectTransform virusSignsUI = UI("virusSignButtons", canvas);
         RectTransform virusSignButton = UI("virusSignButton", null);
         virusSignButton.gameObject.AddComponent<Image>();
         virusSignButton.gameObject.AddComponent<Animator>();
         Label(virusSignButton, "countText");
         Prefab("UI/virusSignButton", virusSignButton.gameObject.AddComponent<Button>());
-        foreach (string roomName in new[] { "hall", "office" })
+        foreach ((string bonusName, string roomName, Vector3 position) in new[] {
+            ("hall", "hall", new Vector3(-2f, 1f, 3f)), ("hallLift", "hall", new Vector3(3f, 1f, -2f)), ("hallReception", "hall", new Vector3(-3f, 1f, -3f)),
+            ("office", "office", new Vector3(-2f, 1f, 3f)), ("officeDesk", "office", new Vector3(2f, 1f, -2f)),
+            ("kitchenSink", "kitchen", new Vector3(-2f, 1f, 3f)), ("kitchenTable", "kitchen", new Vector3(2f, 1f, -2f)) })
         {
-            GameObject bonus = Obj("virusBonus_" + roomName, rooms.Find(roomName));
+            GameObject bonus = Obj("virusBonus_" + bonusName, rooms.Find(roomName));
             bonus.tag = "virusSignBonusPoints";
-            bonus.transform.localPosition = new Vector3(-2f, 1f, 3f);
+            bonus.transform.localPosition = position;
             bonus.AddComponent<BoxCollider>();
             Add<VirusViewBonusPoints>(bonus, ("virusSignsUI", virusSignsUI));
             // Its model spins on itself.
