@@ -171,9 +171,25 @@ public class CutscenesTests
         Session.Run("click closeButton", "wait 2.1");
         Assert.DoesNotContain("StereotypePopupUIObject", Session.Show("stereotypePopupArea"));
 
-        // The last trigger done: its feedback, with both triggers' points as the maximum.
-        log = Session.Run("enter beacon_hall", "enter hallStereotypes", "wait 2.6", "click falseButton", "click falseButton", "click validateButton");
-        Assert.Contains("Adding feedback from minigame stereotypes...", log);
-        Assert.Equal(8f, StereotypesMiniGame.Instance.GetMaxEarnablePoints());
+        // The five other talks count down; the sixth hides the count and, the last trigger done,
+        // brings the feedback, with the six triggers' points as the maximum.
+        string[] talks = { "hall/hall", "hall/entrance", "hall/lounge", "garden/pond", "garden/bench" };
+        for (int i = 0; i < talks.Length; i++)
+        {
+            string[] roomAndTalk = talks[i].Split('/');
+            log = Session.Run("enter beacon_" + roomAndTalk[0], "enter " + roomAndTalk[1] + "Stereotypes", "wait 2.6",
+                "click falseButton", "click falseButton", "click validateButton", "show stereotypesButton");
+            Assert.Contains(i < 4 ? "countText text=\"" + (4 - i) + "\"" : "countText (inactive)", log);
+            Assert.Equal(i == 4, log.Contains("Adding feedback from minigame stereotypes..."));
+        }
+        Assert.Equal(24f, StereotypesMiniGame.Instance.GetMaxEarnablePoints());
+    }
+
+    [Fact]
+    public void Episode1PlaysNoStereotypeTalk()
+    {
+        string log = StartAs("0", "enter beacon_hall", "enter hallStereotypes", "wait 1");
+        Assert.Contains("hallStereotypes and nearnessArea do not meet", log);
+        Assert.DoesNotContain("Error:", log);
     }
 }

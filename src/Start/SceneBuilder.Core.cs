@@ -128,8 +128,9 @@ public static partial class SceneBuilder
         Obj("afternoon", miniGames.transform.Find("episode1"));
         Obj("visit", miniGames.transform.Find("episode2"));
 
-        // The stereotypes mini-game runs in every sequence: the nearness area and the labels ask it.
-        Obj("StereotypesMiniGame", managers).AddComponent<StereotypesMiniGame>();
+        // The stereotypes mini-game is episode 2's, with its talk triggers: its Start at load gives
+        // the instance that the nearness area and the labels ask in every sequence.
+        Obj("StereotypesMiniGame", miniGames.transform.Find("episode2/visit")).AddComponent<StereotypesMiniGame>();
         foreach (System.Type controller in new[] { typeof(StagersController), typeof(TalksController), typeof(SmartphoneController),
             typeof(CutscenesController), typeof(BackgroundTalksController), typeof(FeedbacksController), typeof(TheaterController),
             typeof(InventoryController), typeof(VirusViewController), typeof(InteractionController), typeof(MainMenuController) })

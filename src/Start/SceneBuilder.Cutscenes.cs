@@ -67,7 +67,7 @@ public static partial class SceneBuilder
 
     /// <summary>
     /// The stereotypes mini-game: its questions, popup area, ground ring, dashboard counter and
-    /// the triggers of the visit's rooms.
+    /// the six triggers (one per talk that it counts) in the visit's rooms.
     /// </summary>
     static void BuildStereotypes(Transform rooms_)
     {
@@ -88,19 +88,23 @@ public static partial class SceneBuilder
         Set(stereotypes, "dashboardButtonTransform", dashboardButton);
         ((List<MiniGame>)Get(Scene<MiniGamesController>(), "episode2MiniGames")).Add(stereotypes);
 
-        // Triggers named as their scene; their task is the goal's.
+        // Triggers named as their scene; their task is the goal's. They live under the game, so
+        // that only episode 2's visit has them, and stand in the room they are bound to.
         List<StereotypeTalkTrigger> triggers = new List<StereotypeTalkTrigger>();
-        foreach (string roomName in new[] { "garden", "hall" })
+        foreach ((string talkName, string roomName, Vector3 position) in new[] {
+            ("garden", "garden", Vector3.zero), ("pond", "garden", new Vector3(0f, 0f, 6f)), ("bench", "garden", new Vector3(-3f, 0f, -3f)),
+            ("hall", "hall", Vector3.zero), ("entrance", "hall", new Vector3(0f, 0f, -4f)), ("lounge", "hall", new Vector3(4f, 0f, 2f)) })
         {
-            GameObject trigger = Obj(roomName + "Stereotypes", rooms_.Find(roomName));
+            GameObject trigger = Obj(talkName + "Stereotypes", stereotypes.transform);
+            trigger.transform.position = rooms_.Find(roomName).position + position;
             trigger.tag = "stereotypeTalk";
             trigger.AddComponent<BoxCollider>();
             List<StereotypesMiniGame.Stereotype> related = new List<StereotypesMiniGame.Stereotype>();
             for (int i = 1; i <= 2; i++)
             {
-                related.Add(new StereotypesMiniGame.Stereotype { stereotypeSentence = "stereotype_" + roomName + "_" + i, isTrue = i == 2, pointsValue = 2f });
+                related.Add(new StereotypesMiniGame.Stereotype { stereotypeSentence = "stereotype_" + talkName + "_" + i, isTrue = i == 2, pointsValue = 2f });
             }
-            triggers.Add(Add<StereotypeTalkTrigger>(trigger, ("stereotypeTalkName", "stereotypes_" + roomName), ("boundToRoom", roomName), ("relatedStereotypes", related)));
+            triggers.Add(Add<StereotypeTalkTrigger>(trigger, ("stereotypeTalkName", "stereotypes_" + talkName), ("boundToRoom", roomName), ("relatedStereotypes", related)));
         }
         Set(stereotypes, "stereotypesTriggers", triggers);
 
