@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -78,6 +81,52 @@ public class MiniGamesTests
         Assert.Equal(count_.ToString(), TextOf("correctionModUI/mistakesCountText"));
         Assert.Equal(count_ == 0, Active("correctionModUI/closeButton"));
         Assert.Equal(count_ > 0, Active("correctionModUI/remainingMistakesText"));
+    }
+
+    [Fact]
+    public void ThePointsDataSaysWhatEachGoodAndWrongAnswerOfTheScenesGamesScores()
+    {
+        Session.Start();
+        Dictionary<string, string> scene = new Dictionary<string, string>();
+        void Answer(string game_, bool good_, float points_)
+        {
+            string key = game_ + (good_ ? "/pointsPerGoodAnswer" : "/pointsPerWrongAnswer");
+            scene[key] = (scene.ContainsKey(key) ? scene[key] + " " : string.Empty) + points_;
+        }
+        CheckAndChoiceMiniGame posters = SceneBuilder.Scene<CheckAndChoiceMiniGame>();
+        foreach (string set in new[] { "first", "second" })
+        {
+            foreach (CheckAndChoiceMiniGame.Poster poster in (List<CheckAndChoiceMiniGame.Poster>)SceneBuilder.Get(posters, set + "Posters"))
+            {
+                Answer("checkAndChoice", poster.gameobject == SceneBuilder.Get(posters, set + "GoodChoice"), poster.pointsValue);
+            }
+        }
+        foreach (Protocol protocol in SceneBuilder.Scene<ComputerProtocolsMiniGame>().protocols)
+        {
+            Answer("computerProtocols", protocol.IsNecessary, protocol.GetPointsValue());
+        }
+        foreach (LookAndCheckElement element in (List<LookAndCheckElement>)SceneBuilder.Get(SceneBuilder.Scene<LookAndCheckMiniGame>(), "miniGameElements"))
+        {
+            Answer("lookAndCheck", element.isNecessary, element.isNecessary ? element.GetPointsValue() : -element.GetPointsValue());
+        }
+        foreach (MultipleSelectionsElementsGroup group in (List<MultipleSelectionsElementsGroup>)SceneBuilder.Get(SceneBuilder.Scene<MultipleSelectionsMiniGame>(), "elementsGroups"))
+        {
+            foreach (MultipleSelectionsElementsGroup.Element element in (List<MultipleSelectionsElementsGroup.Element>)SceneBuilder.Get(group, "elements"))
+            {
+                Answer("multipleSelections", element.gameobject == group.goodChoice, element.pointsValue);
+            }
+        }
+
+        XmlDocument points = new XmlDocument();
+        points.LoadXml(SceneBuilder.Data("points").text);
+        foreach (XmlNode game in points.SelectNodes("points/miniGame"))
+        {
+            foreach (string kind in new[] { "pointsPerGoodAnswer", "pointsPerWrongAnswer" })
+            {
+                Assert.Equal(scene[game.Attributes["Name"].Value + "/" + kind], string.Join(" ", game.SelectNodes(kind).Cast<XmlNode>().Select(node => node.InnerText)));
+            }
+        }
+        Assert.Equal(scene.Count, 2 * points.SelectNodes("points/miniGame").Count);
     }
 
     [Fact]
