@@ -183,6 +183,10 @@ public class CutscenesTests
             Assert.Equal(i == 4, log.Contains("Adding feedback from minigame stereotypes..."));
         }
         Assert.Equal(24f, StereotypesMiniGame.Instance.GetMaxEarnablePoints());
+
+        // The visit ends on the global feedback, with the stereotypes' line.
+        log = Session.Run("wait 2", "show missionFeedbackUI");
+        Assert.Contains("missionNameText text=\"Stereotypes\"", log);
     }
 
     [Fact]
