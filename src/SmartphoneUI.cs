@@ -198,7 +198,8 @@ public class SmartphoneUI : MonoBehaviour {
 		SwitchTab(tabName_);
 		SoundManager.Instance.PlaySound("phoneBoot");
 
-		// Runs only on the first open of a sequence. Later opens reuse the contacts and profile built here.
+		// Runs only on the first open of a sequence. Later opens reuse the contacts and profile
+		// built here.
 		if(firstLoad) {
 			Setup();
 
