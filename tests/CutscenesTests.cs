@@ -40,18 +40,6 @@ public class CutscenesTests
     }
 
     [Fact]
-    public void ABackgroundTalkSetToStartTheFeedbackOpensItWhenDone()
-    {
-        string log = StartAs("0", "call ScenarioController.NextSequence false", "call SequenceAnimationTool.AnimationEnded",
-            "enter beacon_kitchen", "enter backgroundTalk_kitchenDebrief", "wait 1");
-        Assert.DoesNotContain("Starting feedback...", log);
-        log = Session.Run("wait 1.1");
-        Assert.Contains("stagerRogerJasper trigger Idle", log);
-        Assert.Contains("Starting feedback...", log);
-        Assert.Contains("Event Feedback triggered !", log);
-    }
-
-    [Fact]
     public void CutsceneTriggersPlayOneCutsceneAtATimeAndAreSpent()
     {
         Session.Start();
@@ -184,9 +172,13 @@ public class CutscenesTests
         }
         Assert.Equal(24f, StereotypesMiniGame.Instance.GetMaxEarnablePoints());
 
-        // The visit ends on the global feedback, with the stereotypes' line.
+        // The visit ends on the global feedback, with the stereotypes' line; quit closes it and
+        // leads on to the evening.
         log = Session.Run("wait 2", "show missionFeedbackUI");
         Assert.Contains("missionNameText text=\"Stereotypes\"", log);
+        log = Session.Run("click quitButton", "show feedbackCanvas");
+        Assert.Contains("feedbackCanvas (inactive)", log);
+        Assert.Contains("This is a theater sequence...", log);
     }
 
     [Fact]

@@ -313,6 +313,8 @@ public class MiniGamesTests
         Assert.False(Active("labelledSoupRectangle"));
         CheckRemainingMistakes(0);
         Assert.Contains("Task lookAndCheckTask achieved...", Session.Run("click correctionModUI/closeButton"));
+        // The player stays by the fridge.
+        Assert.Equal(Find("kitchenFridge").transform.position, Find("player").transform.position);
     }
 
     [Fact]

@@ -40,7 +40,7 @@ public class ScenarioTests
     }
 
     [Fact]
-    public void SequencesLeadFromThePlayingMorningThroughTheTheaterToTheGlobalFeedbackAndTheEnd()
+    public void SequencesLeadFromThePlayingMorningThroughTheTheaterToTheGlobalFeedbackAndKeepPlaying()
     {
         Session.Start("call MainMenuUI.StartGame", "wait 0.1");
         Assert.True(Find("slides/welcome").activeInHierarchy);
@@ -68,6 +68,10 @@ public class ScenarioTests
         Assert.False(Find("Rooms/office").activeSelf);
         Assert.True(Find("missionsLineUI/episode1/afternoon").activeSelf);
         Assert.True(Find("lookAndCheck/button").activeInHierarchy);
+        // The kitchen's debrief is a plain background talk: it opens no feedback.
+        log = Session.Run("enter beacon_kitchen", "enter backgroundTalk_kitchenDebrief", "wait 2.1");
+        Assert.Contains("Background talk kitchenDebrief triggered...", log);
+        Assert.DoesNotContain("Starting feedback...", log);
 
         // The end of the episode: the ending is placed at its position, with a path to it; a
         // stray task then changes nothing.
@@ -79,16 +83,18 @@ public class ScenarioTests
         log = Session.Run("call ScenarioController.SequenceGoalTaskAchieved talkToMarie");
         Assert.DoesNotContain("All goals", log);
 
-        // Entering it plays the handover talk, then the global feedback, whose quit button ends
-        // the episode.
+        // Entering it plays the handover talk, then the global feedback; keep playing closes it
+        // and the player walks on.
         log = Session.Run("enter afternoonEnding(Clone)", "wait 4");
         Assert.Contains("Background talk handover triggered...", log);
         Assert.Contains("Starting feedback...", log);
         Assert.True(Find("feedbackCanvas").activeSelf);
         Assert.Equal("Virus signs found: 0/7", Text("feedbackVirusSignsUI/titleText"));
-        log = Session.Run("click quitButton");
+        Session.Run("click keepPlayingButton", "wait 1");
         Assert.False(Find("feedbackCanvas").activeSelf);
-        Assert.Contains("Warning: This is the end of the game.", log);
+        Vector3 stopped = Position("player");
+        Session.Run("axis Vertical 1", "wait 0.5", "axis Vertical 0");
+        Assert.NotEqual(stopped, Position("player"));
     }
 
     [Fact]

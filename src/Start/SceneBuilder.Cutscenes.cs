@@ -16,12 +16,12 @@ public static partial class SceneBuilder
         Obj("talkBubblePos", player.transform).transform.localPosition = new Vector3(0f, 2.2f, 0f);
 
         // Background talks: entering the trigger plays the scene of its name.
-        foreach ((string talkName, string roomName, bool feedback) in new[] { ("morningCoffee", "hall", false), ("kitchenDebrief", "kitchen", true) })
+        foreach ((string talkName, string roomName) in new[] { ("morningCoffee", "hall"), ("kitchenDebrief", "kitchen") })
         {
             GameObject trigger = Obj("backgroundTalk_" + talkName, rooms.Find(roomName));
             trigger.tag = "backgroundTalk";
             trigger.AddComponent<BoxCollider>();
-            Add<BackgroundTalkTrigger>(trigger, ("talkname", talkName), ("startFeedBackWhenDone", feedback));
+            Add<BackgroundTalkTrigger>(trigger, ("talkname", talkName));
         }
 
         // Cutscene triggers, off until the game starts (those set to activate at start); the

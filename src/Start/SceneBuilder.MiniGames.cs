@@ -127,10 +127,12 @@ public static partial class SceneBuilder
         Set(game, "taskName", name_ + "Task");
         game.miniGameName = name_;
         game.miniGamePositionForPath = target.transform;
-        // The camera and player places of the game.
+        // The camera and player places of the game, at its interaction object in its room.
         foreach (string point in points_)
         {
-            Set(game, point, Obj(point, game.transform).transform);
+            Transform place = Obj(point, game.transform).transform;
+            place.position = target.transform.position;
+            Set(game, point, place);
         }
         return game;
     }

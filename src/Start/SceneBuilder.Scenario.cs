@@ -177,7 +177,10 @@ public static partial class SceneBuilder
         Button quit = ButtonTo(feedbackCanvas, "quitButton", feedbackUI, "Finish");
         quit.onClick.AddPersistentCall(feedbacks, "StopFeedback");
         Set(feedbackUI, "quitButton", quit);
-        Set(feedbackUI, "keepPlayingButton", ButtonTo(feedbackCanvas, "keepPlayingButton", feedbackUI, "KeepPlaying"));
+        // Both buttons close the canvas; keep playing then goes back to the game.
+        Button keepPlaying = ButtonTo(feedbackCanvas, "keepPlayingButton", feedbackUI, "Finish");
+        keepPlaying.onClick.AddPersistentCall(feedbackUI, "KeepPlaying");
+        Set(feedbackUI, "keepPlayingButton", keepPlaying);
         RectTransform missionFeedback = UI("missionFeedbackUIObject", null);
         Label(missionFeedback, "missionNameText");
         Label(missionFeedback, "scoreText");
