@@ -27,8 +27,10 @@ public class CinematicRotation : MonoBehaviour
 
         if (isRotating)
         {
-            transform.Rotate(0, speed * Time.deltaTime, 0);
-            rotationAmount = rotationAmount + speed * Time.deltaTime;
+            // The last step stops at 90 degrees.
+            float step = Mathf.Min(speed * Time.deltaTime, 90 - rotationAmount);
+            transform.Rotate(0, step, 0);
+            rotationAmount = rotationAmount + step;
             if (rotationAmount >= 90) Destroy(this);
         }
     }

@@ -127,10 +127,10 @@ public class ConfigurationController : MonoBehaviour
 	public static string GetLocalizedTalkText(string key_)
 	{
 		// First look for the special localised talk text, if different depending on jobs
-		if (localizationDatas.ContainsKey (key_)) 
+		if (localizationDatas.ContainsKey (key_ + "_" + PlayerController.Instance.PlayerJobCategory.ToString())) 
 		{
 			// Get the localized text
-			string localizedText = localizationDatas [key_];
+			string localizedText = localizationDatas [key_ + "_" + PlayerController.Instance.PlayerJobCategory.ToString()];
 
 			// Modifie it if necessary
 			string modifiedText = ApplyModifiers (localizedText);
@@ -141,12 +141,12 @@ public class ConfigurationController : MonoBehaviour
 		// Else, if no specific talk exist, try to get the standard one
 		else
 		{
-			// Example: key "q1" with job category "X" tries "q1" first, then "q1_X". If neither
+			// Example: key "q1" with job category "X" tries "q1_X" first, then "q1". If neither
 			// exists, the result is "<q1>" without the suffix.
-			if (localizationDatas.ContainsKey (key_ + "_" + PlayerController.Instance.PlayerJobCategory.ToString())) 
+			if (localizationDatas.ContainsKey (key_)) 
 			{
 				// Get the localized text
-				string localizedText = localizationDatas [key_ + "_" + PlayerController.Instance.PlayerJobCategory.ToString()];
+				string localizedText = localizationDatas [key_];
 
 				// Modifie it if necessary
 				string modifiedText = ApplyModifiers (localizedText);

@@ -15,7 +15,7 @@ public class CutsceneTalkUIObject : MonoBehaviour
     {
         transform.Find("talkText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(talkText_);
         transform.Find("stagerName").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(stagerName_);
-        // Seconds left before the component removes itself.
+        // Seconds left before the talk bubble removes itself.
         timeLeft = timeLeft_;
     }
 
@@ -28,8 +28,7 @@ public class CutsceneTalkUIObject : MonoBehaviour
         timeLeft = timeLeft - Time.deltaTime;
         if (timeLeft <= 0f)
         {
-            // Destroy(this) removes only this component, so the GameObject and its texts remain.
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 

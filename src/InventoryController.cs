@@ -31,8 +31,10 @@ public class InventoryController : MonoBehaviour
     {
         Debug.LogFormat("Storing item : {0}", itemNameToStore_);
 
-        // An unknown name gives null, and that null is stored and passed on to InventoryUI.
+        // An unknown name gives null, which is neither stored nor passed on to InventoryUI.
         var item = GetItem(itemNameToStore_);
+        if (item == null)
+            return;
         storedItems.Add(item);
         InventoryUI.Instance.AddItemUI(item);
     }

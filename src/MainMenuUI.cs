@@ -239,10 +239,10 @@ public class MainMenuUI : MonoBehaviour
     public void AnswerSurvey()
     {
         // FirstOrDefault is null when a group has no toggle on, so this relies on both groups
-        // having one. Update requires that before it enables the validate button. The second
-        // argument is the question index.
-        MainMenuController.Instance.AnswerSurvey(surveyAnswer1.ActiveToggles().FirstOrDefault().isOn, 0);
-        MainMenuController.Instance.AnswerSurvey(surveyAnswer2.ActiveToggles().FirstOrDefault().isOn, 1);
+        // having one. Update requires that before it enables the validate button. The answer is
+        // yes when the toggle on is the one named "yes"; the second argument is the question index.
+        MainMenuController.Instance.AnswerSurvey(surveyAnswer1.ActiveToggles().FirstOrDefault().name == "yes", 0);
+        MainMenuController.Instance.AnswerSurvey(surveyAnswer2.ActiveToggles().FirstOrDefault().name == "yes", 1);
     }
 
     /// <summary>

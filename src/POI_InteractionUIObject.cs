@@ -68,6 +68,15 @@ public class POI_InteractionUIObject : MonoBehaviour
             HideUI();
     }
 
+    private void OnDestroy()
+    {
+        UIEventManager.StopListening("CinematicMod", HideUI);
+        UIEventManager.StopListening("Talking", HideUI);
+        UIEventManager.StopListening("MiniGame", HideUI);
+        UIEventManager.StopListening("MiniGameIntro", HideUI);
+        UIEventManager.StopListening("PlayMod", ShowUI);
+    }
+
     private void HideUI()
     {
         gameObject.SetActive(false);

@@ -68,7 +68,7 @@ public class RoomsController : MonoBehaviour
 
     public void ExitRoom(string roomName_)
     {
-        if (currentRoom.roomName == roomName_)
+        if (currentRoom != null && currentRoom.roomName == roomName_)
         {
             Debug.LogFormat("Exiting room {0}...", roomName_);
             currentRoom = null;
@@ -91,9 +91,8 @@ public class RoomsController : MonoBehaviour
                 currentGO.SetActive(false);
             }
 
-            // GameObject.Find sees only active objects, so both door objects must be active in the
-            // scene for UpdateDoors to run.
-            if (GameObject.Find(currentGO.name + "Doors_opened") && GameObject.Find(currentGO.name + "Doors_closed"))
+            // Looked up in doorsGameObjects, which also holds the door that UpdateDoors hid.
+            if (doorsGameObjects.Find(door => door.name == currentGO.name + "Doors_opened") && doorsGameObjects.Find(door => door.name == currentGO.name + "Doors_closed"))
             {
                 UpdateDoors(currentGO.name, isRoomVisible);
             }

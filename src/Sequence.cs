@@ -26,6 +26,6 @@ public class Sequence
     /// <summary>
     /// ScenarioController treats only an empty string as "no ending prefab".
     /// </summary>
-    public string endingPrefabName;
-    public string endingPrefabPositionName;
+    public string endingPrefabName = string.Empty;
+    public string endingPrefabPositionName = string.Empty;
 }

@@ -155,8 +155,8 @@ public class SimpleCharacterControl : MonoBehaviour
     {
         Debug.LogFormat("Freezing player : {0}", freeze_.ToString());
         freezePlayer = freeze_;
-        leftFootStep.enabled = freeze_;
-        rightFootStep.enabled = freeze_;
+        leftFootStep.enabled = !freeze_;
+        rightFootStep.enabled = !freeze_;
     }
 
     public bool IsPlayerFrozen()

@@ -21,7 +21,7 @@ public class SmartphoneQuestionUIObject : MonoBehaviour
 	public void Setup(Exchange exchange_, string canvas_)
 	{
 		exchange = exchange_;
-		// GetLocalizedTalkText tries the plain key, then the job-suffixed one, so questions can
+		// GetLocalizedTalkText tries the job-suffixed key, then the plain one, so questions can
 		// vary by the player's job.
 		canvas = canvas_;
 

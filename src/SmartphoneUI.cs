@@ -165,7 +165,9 @@ public class SmartphoneUI : MonoBehaviour {
 
 			if(expertString.Length > 1) {
 				expertObject.transform.Find("expertSpeciality").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(expertString[1]);
-				expertObject.transform.Find("expertSpeciality").GetComponent<Text>().color = expertsColors[expertString[0]];
+				if(expertsColors.ContainsKey(expertString[0])) {
+					expertObject.transform.Find("expertSpeciality").GetComponent<Text>().color = expertsColors[expertString[0]];
+				}
 			}
 
 			if(expertObject.transform.Find("expertPortrait").GetComponent<Image>()) {
@@ -358,15 +360,19 @@ public class SmartphoneUI : MonoBehaviour {
 
 			stagerName = talkTab.Find("expertName").GetComponent<Text>();
 
-			// The name prefix must be a key in expertsColors, or the indexing below throws.
+			// A name prefix that is not a key in expertsColors leaves the colours as they are.
 			string[] expertString = talk_.stagerName.Split('_');
 			stagerName.text = ConfigurationController.GetLocalizedText(expertString[0]);
 
-			bubblesBackgroundImage.color = expertsColors[expertString[0]];
+			if(expertsColors.ContainsKey(expertString[0])) {
+				bubblesBackgroundImage.color = expertsColors[expertString[0]];
+			}
 
 			if(expertString.Length > 1) {
 				talkTab.transform.Find("expertSpeciality").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(expertString[1]);
-				talkTab.transform.Find("expertSpeciality").GetComponent<Text>().color = expertsColors[expertString[0]];
+				if(expertsColors.ContainsKey(expertString[0])) {
+					talkTab.transform.Find("expertSpeciality").GetComponent<Text>().color = expertsColors[expertString[0]];
+				}
 			}
 			
 			if(talkTab.transform.Find("expertPortrait").GetComponent<Image>()) {
@@ -513,6 +519,8 @@ public class SmartphoneUI : MonoBehaviour {
 	}
 
 	private IEnumerator LoadExchangeAnswer(Exchange exchangeToLoad_) {
+		// The talk asked; the phone may be closed before its answer comes.
+		Talk talk = currentTalk;
 		// 0.5 s pause, then the typing indicator for 1.5 s, so the answer appears 2 s after the
 		// question.
 		yield return new WaitForSeconds(0.5f);
@@ -523,11 +531,15 @@ public class SmartphoneUI : MonoBehaviour {
 		currentlyTexting.gameObject.SetActive(false);
 		smartphoneQuestionsContent.gameObject.SetActive(true);
 
-		CreateAnswerBubble(exchangeToLoad_);
+		// A closed phone shows and says nothing; the talk still moves on, and reopening it replays
+		// the answer.
+		if(talk == currentTalk) {
+			CreateAnswerBubble(exchangeToLoad_);
+		}
 	
 		// "same" keeps the current level.
 		if(exchangeToLoad_.nextLevel != "same") {
-			currentTalk.talkLevel = exchangeToLoad_.nextLevel;
+			talk.talkLevel = exchangeToLoad_.nextLevel;
 		}
 
 		// An empty string means the exchange completes no goal.
@@ -536,7 +548,9 @@ public class SmartphoneUI : MonoBehaviour {
 		}
 
 		// Questions are rebuilt for the possibly new level.
-		UpdateTalk();
+		if(talk == currentTalk) {
+			UpdateTalk();
+		}
 	}
 
 	private IEnumerator ScrollToBottom() {

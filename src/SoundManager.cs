@@ -81,8 +81,8 @@ public class SoundManager : MonoBehaviour
 	{
 		Debug.LogFormat ("Playing expert talk {0}...", talkName_ + "_" + PlayerController.Instance.PlayerJobCategory.ToString());
 
-		// Stop playing expert's talk first
-		smartphoneSpeakerSource.Stop ();
+		// Stop playing expert's talk first, and the load of the previous one
+		StopExpertTalk ();
 		// Clearing the clip means that if no manifest entry matches, PauseAndResumeExpertTalk
 		// cannot resume the previous talk.
 		smartphoneSpeakerSource.clip = null;
@@ -148,9 +148,10 @@ public class SoundManager : MonoBehaviour
 			Debug.LogWarningFormat("Audioclip is null ! Can't load {0}...", filePath_);
 	}
 
-	// Stop playing the voice talk
+	// Stop playing the voice talk, or loading it
 	public void StopExpertTalk()
 	{
+		StopCoroutine ("LOADEXPERTTALK");
 		smartphoneSpeakerSource.Stop ();
 	}
 

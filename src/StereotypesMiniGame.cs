@@ -167,6 +167,8 @@ public class StereotypesMiniGame : MiniGame
         {
             questionsUI.gameObject.SetActive(true);
             MiniGamesUI.Instance.HideBottomBanner(true);
+            // The questions are asked with the camera on the player, where the phone found it.
+            CameraController.Instance.StickToPlayer();
         }
     }
 

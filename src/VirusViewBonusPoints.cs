@@ -60,6 +60,8 @@ public class VirusViewBonusPoints : MonoBehaviour
 
     public void Clicked()
     {
+        // One click counts: the button stays shown, but refuses clicks, until it is destroyed.
+        button.interactable = false;
         SoundManager.Instance.PlaySound("virusBonus");
         VirusViewController.Instance.VirusSignSpotted();
         // Count is shown against a fixed total of 7, for example "3/7".

@@ -29,7 +29,7 @@ public class XMLManager : MonoBehaviour
 	// Preload other datas
 
 	// Singleton instance
-	public XMLManager Instance { get; private set; }
+	public static XMLManager Instance { get; private set; }
 
 	void Awake () 
 	{

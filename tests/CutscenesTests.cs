@@ -138,6 +138,8 @@ public class CutscenesTests
         Assert.Contains("Event MiniGame triggered !", log);
         Assert.Contains("stereotypeQuestionText text=\"Older people cannot learn new things.\"", log);
         Assert.Contains("validateButton [button, not interactable]", log);
+        Session.Run("click smartphoneMiniGameButton", "wait 1", "click smartphoneCanvas/closeButton", "wait 0.1");
+        Assert.Equal("playerCamPos", GameConsole.FindObject("cinemachineCamera").GetComponent<Cinemachine.CinemachineVirtualCamera>().Follow.name);
 
         // Agreeing is wrong for the first, right for the second (2 points); then validate.
         log = Session.Run("click trueButton", "click validateButton", "click trueButton", "show stereotypeQuestionsUI");

@@ -53,6 +53,8 @@ public class MenuTests
         Assert.Contains("cannot click setJobButton: it is not interactable", log);
         Assert.Contains("You are playing as a Care assistant...", log);
         Assert.Equal("SAM", PlayerController.Instance.playerFirstName);
+        Assert.True(PlayerController.Instance.isVaccin);
+        Assert.False(PlayerController.Instance.isFormated);
         Assert.Equal(JobCategory.paramedical, PlayerController.Instance.PlayerJobCategory);
         Assert.Equal("visit", ScenarioController.Instance.GetCurrentSequenceName());
         Assert.False(GameConsole.FindObject("mainMenuPanel").activeSelf);

@@ -66,6 +66,8 @@ public class ScenarioTests
         Assert.Equal(Position("afternoonStart"), Position("player"));
         Assert.True(Find("Rooms/kitchen").activeSelf);
         Assert.False(Find("Rooms/office").activeSelf);
+        Assert.False(Find("officeDoors_opened").activeSelf);
+        Assert.True(Find("officeDoors_closed").activeSelf);
         Assert.True(Find("missionsLineUI/episode1/afternoon").activeSelf);
         Assert.True(Find("lookAndCheck/button").activeInHierarchy);
         // The kitchen's debrief is a plain background talk: it opens no feedback.

@@ -133,6 +133,18 @@ public class TalksTests
     }
 
     [Fact]
+    public void ClosingThePhoneBeforeTheAnswerStillMovesTheTalkOn()
+    {
+        string log = StartMorning("medical", "click smartphoneDashboardButton", "wait 1", "click menu/contactsButton", "click expertUIObject(Clone)/sendMessageButton[1]",
+            "click smartphoneQuestionsContent/" + Question + "[1]", "wait 1", "click smartphoneCanvas/closeButton", "wait 1.5");
+        Assert.DoesNotContain("Error:", log);
+        Assert.DoesNotContain("smartphoneSpeaker plays", log);
+        Assert.Contains("Task washHands achieved...", log);
+        Session.Run("click smartphoneDashboardButton", "wait 1", "click menu/contactsButton", "click expertUIObject(Clone)/sendMessageButton[1]");
+        Assert.Equal(new[] { "And the masks?", "Goodbye." }, Questions("smartphoneQuestionsContent"));
+    }
+
+    [Fact]
     public void EachExpertsTalkListsItsOwnQuestionsOnceAndEachSequenceItsExperts()
     {
         string[] mathilde = { "When should I call you?" };
@@ -142,9 +154,11 @@ public class TalksTests
         Session.Run("click smartphoneCanvas/closeButton", "click smartphoneDashboardButton", "wait 1", "click menu/contactsButton", "click expertUIObject(Clone)/sendMessageButton[2]");
         Assert.Equal(mathilde, Questions("smartphoneQuestionsContent"));
 
-        Session.Run("click smartphoneCanvas/closeButton", "call ScenarioController.NextSequence false", "call ScenarioController.NextSequence false",
-            "click smartphoneDashboardButton", "wait 1", "click menu/contactsButton");
-        Assert.Equal(2, GameConsole.FindObject("contactsLayout").transform.childCount);
+        // An expert with no colour of its own is listed all the same.
+        Session.Run("click smartphoneCanvas/closeButton", "call ScenarioController.NextSequence false", "call ScenarioController.NextSequence false");
+        ScenarioController.Instance.GetSequenceExpertsList().Add("paulRoux_pharmacist");
+        Assert.DoesNotContain("Error:", Session.Run("click smartphoneDashboardButton", "wait 1", "click menu/contactsButton"));
+        Assert.Equal(3, GameConsole.FindObject("contactsLayout").transform.childCount);
         Assert.Equal("Isabelle Criniere", Text("expertUIObject(Clone)/expertName[2]"));
     }
 

@@ -158,8 +158,9 @@ public class WorldTests
         Scene<PostProcessVolume>().profile.TryGetSettings(out grain);
         Assert.True(grain.enabled.value);
 
-        // A bonus sign entered shows its button; a click counts it, then removes sign and button.
-        log = Session.Run("enter virusBonus_hall", "wait 0.1", "click virusSignButtons/virusSignButton(Clone)");
+        // A bonus sign entered shows its button; a click counts it (a second, nothing), then
+        // removes sign and button.
+        log = Session.Run("enter virusBonus_hall", "wait 0.1", "click virusSignButtons/virusSignButton(Clone)", "click virusSignButtons/virusSignButton(Clone)");
         Assert.Contains("[audio] virusBonus plays once virusBonus", log);
         Assert.Contains("countText text=\"1/7\"", Session.Show("virusSignButtons"));
         Assert.Equal(1f, PlayerController.Instance.BonusPoints);
@@ -218,6 +219,8 @@ public class WorldTests
         Assert.Contains("itemName text=\"Gloves\"", shown);
         Assert.Contains("itemName text=\"Mask\"", shown);
         Assert.Equal(2, Regex.Matches(shown, "itemUI_Panel").Count);
+        Assert.Equal(2, InventoryController.Instance.storedItems.Count);
+        Assert.DoesNotContain("Error:", log);
     }
 
     [Fact]
@@ -243,6 +246,10 @@ public class WorldTests
             "call SoundManager.PauseAndResumeExpertTalk", "call SoundManager.PauseAndResumeExpertTalk");
         Assert.Contains("> wait 0.1\n[audio] smartphoneSpeaker plays expertVirus_medical\n> call SoundManager.PauseAndResumeExpertTalk\n[audio] smartphoneSpeaker pauses\n"
             + "> call SoundManager.PauseAndResumeExpertTalk\n[audio] smartphoneSpeaker plays expertVirus_medical", log);
+        // A talk stopped while its voice still loads stays silent.
+        SoundManager.Instance.PlayExpertTalk("expertVirus");
+        SoundManager.Instance.StopExpertTalk();
+        Assert.DoesNotContain("smartphoneSpeaker plays", Session.Run("wait 0.1"));
     }
 
     [Fact]
