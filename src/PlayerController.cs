@@ -47,15 +47,16 @@ public class PlayerController : MonoBehaviour
 
     void Update()
     {
-        // The minute rolls over once seconds passes 59, and the display rounds seconds with a
-        // leading zero. For example, 3 minutes and 7.4 seconds shows "3:07".
+        // The minute rolls over at 60 seconds and keeps the fraction left over, and the display
+        // drops the fraction, with a leading zero. For example, 3 minutes and 7.4 seconds shows
+        // "3:07".
         seconds += Time.deltaTime;
-        if (seconds > 59)
+        if (seconds >= 60)
         {
-            seconds = 0;
+            seconds -= 60;
             minutes++;
         }
-        FormatedTimePlayed = minutes.ToString() + ":" + ((Mathf.Round(seconds) < 10) ? "0" : string.Empty) + Mathf.Round(seconds);
+        FormatedTimePlayed = minutes.ToString() + ":" + ((Mathf.Floor(seconds) < 10) ? "0" : string.Empty) + Mathf.Floor(seconds);
     }
 
     private void OnEnable()

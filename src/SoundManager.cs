@@ -140,6 +140,8 @@ public class SoundManager : MonoBehaviour
 		smartphoneSpeakerSource.clip = www.GetAudioClip (false, false, AudioType.MPEG);
 		// Wait for it to finish
 		yield return www.isDone;
+		// The clip is loaded whole, so the download's resources are released before it plays.
+		www.Dispose ();
 
 		// Starting to play the audio clip
 		if(smartphoneSpeakerSource.clip != null)

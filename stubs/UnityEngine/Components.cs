@@ -81,7 +81,7 @@ namespace UnityEngine
     }
 
     // Reads a file at once: the expert voices come from the local StreamingAssets folder.
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
         public WWW(string url) { this.url = url; }
@@ -91,6 +91,9 @@ namespace UnityEngine
         {
             return File.Exists(url) ? AudioClip.FromFile(url) : null;
         }
+
+        // Nothing is held: the file is read when the clip is asked for.
+        public void Dispose() { }
     }
 
     public class Animator : Behaviour

@@ -152,6 +152,7 @@ namespace UnityEngine
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
+        public static float Floor(float f) { return (float)Math.Floor(f); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
     }
