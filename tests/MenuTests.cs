@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Boot and data (job 1) and the main menu (job 2), played from the console.
+/// Boot and data and the main menu, played from the console.
 /// </summary>
 public class MenuTests
 {

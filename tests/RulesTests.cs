@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Rules of the first commit's code that need no scene.
+/// Rules of the game's code that need no scene.
 /// </summary>
 public class RulesTests
 {

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 4: sequences, missions, dashboard, help slides, rooms, player and camera, played from the
+/// Sequences, missions, dashboard, help slides, rooms, player and camera, played from the
 /// console.
 /// </summary>
 public class ScenarioTests

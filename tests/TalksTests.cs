@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Talks, the smartphone and the talk-driven mini-games (job 5), played from the console.
+/// Talks, the smartphone and the talk-driven mini-games, played from the console.
 /// </summary>
 public class TalksTests
 {
