@@ -9,6 +9,6 @@ public class Billboard : MonoBehaviour
         // The look target becomes the player at this object's height, so the object only turns
         // about the vertical axis.
         direction.x = direction.z = 0;
-        transform.LookAt((GameObject.Find("playerAvatar").transform.position - direction));
+        transform.LookAt(GameObject.Find("playerAvatar").transform.position - direction);
     }
 }

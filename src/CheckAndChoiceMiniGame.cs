@@ -317,9 +317,7 @@ public class CheckAndChoiceMiniGame : MiniGame
     {
         // This is fixed, not derived from pointsValue. The badge is computed against it, so it has
         // to match the best pair's total set in the inspector.
-        float pointsValue = 16;
-
-        return pointsValue;
+        return 16;
     }
 
     public override void GenerateFeedback()

@@ -13,7 +13,7 @@ public class CutsceneDebugUI : MonoBehaviour
 
     public void Setup(string cutsceneName_, float cutsceneEndAt_)
     {
-        cutsceneName.text = cutsceneName_.ToString();
+        cutsceneName.text = cutsceneName_;
         cutsceneEndAt.text = cutsceneEndAt_.ToString();
     }
 

@@ -48,11 +48,7 @@ public class FeedbacksController : MonoBehaviour
         CameraController.Instance.ChangeCameraAngle(camPos, camTargetPos);
         // Polls each frame until cameraAngleChanged is true; if it never becomes true the feedback
         // never opens.
-        yield return new WaitUntil(() =>
-        {
-            bool tmpResult = true;
-            return CameraController.Instance.cameraAngleChanged == tmpResult;
-        });
+        yield return new WaitUntil(() => CameraController.Instance.cameraAngleChanged == true);
         PlayerController.Instance.PlayerModelVisibilityToggle(false);
         FeedbackUI.Instance.InitializeUI(feedbacks);
         PlayerController.Instance.MovePlayer(playerPos);
@@ -109,12 +105,7 @@ public class FeedbacksController : MonoBehaviour
     private IEnumerator KEEPPLAYING()
     {
         CameraController.Instance.StickToPlayer();
-        yield return new WaitUntil(() =>
-        {
-            bool tmpResult = true;
-            return CameraController.Instance.cameraAngleChanged == tmpResult;
-
-        });
+        yield return new WaitUntil(() => CameraController.Instance.cameraAngleChanged == true);
         UIEventManager.TriggerEvent("PlayMod");
         PlayerController.Instance.PlayerModelVisibilityToggle(true);
         BottomDashboardUI.Instance.HideFinalMessage();

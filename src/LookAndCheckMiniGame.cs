@@ -69,8 +69,6 @@ public class LookAndCheckMiniGame : MiniGame {
 
     [SerializeField] Collider triggerCollider = default;
 
-    static System.Action<LookAndCheckElement> cr = default;
-    
     public bool isDoingMiniGame { get; private set; }
 
     // Start is called before the first frame update

@@ -74,9 +74,8 @@ public class MultipleSelectionsElementsGroup : MonoBehaviour
     public void Init()
     {
         //génére un index alléatoire de départ
-        int index = Random.Range(0, transform.childCount - 1);
         // The field is set before SwitchElement, which reads it to choose the visible element.
-        this.index = index;
+        index = Random.Range(0, transform.childCount - 1);
         SwitchElement();
         feedbackRectangleUI.gameObject.SetActive(false);
     }

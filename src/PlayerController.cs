@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 public class PlayerController : MonoBehaviour
 {
@@ -63,30 +62,30 @@ public class PlayerController : MonoBehaviour
     {
         // Every mode that takes control from the player freezes the avatar; only the two play
         // modes unfreeze it.
-        UIEventManager.StartListening("CinematicMod", new UnityAction(FreezeAvatar));
-        UIEventManager.StartListening("Talking", new UnityAction(FreezeAvatar));
-        UIEventManager.StartListening("MiniGame", new UnityAction(FreezeAvatar));
-        UIEventManager.StartListening("MiniGameIntro", new UnityAction(FreezeAvatar));
-        UIEventManager.StartListening("PlayMod", new UnityAction(UnfreezeAvatar));
-        UIEventManager.StartListening("PartialPlayMod", new UnityAction(UnfreezeAvatar));
-        UIEventManager.StartListening("HelpSlides", new UnityAction(FreezeAvatar));
-        UIEventManager.StartListening("LeavingGame", new UnityAction(FreezeAvatar));
-        UIEventManager.StartListening("MainMenu", new UnityAction(FreezeAvatar));
+        UIEventManager.StartListening("CinematicMod", FreezeAvatar);
+        UIEventManager.StartListening("Talking", FreezeAvatar);
+        UIEventManager.StartListening("MiniGame", FreezeAvatar);
+        UIEventManager.StartListening("MiniGameIntro", FreezeAvatar);
+        UIEventManager.StartListening("PlayMod", UnfreezeAvatar);
+        UIEventManager.StartListening("PartialPlayMod", UnfreezeAvatar);
+        UIEventManager.StartListening("HelpSlides", FreezeAvatar);
+        UIEventManager.StartListening("LeavingGame", FreezeAvatar);
+        UIEventManager.StartListening("MainMenu", FreezeAvatar);
     }
 
     private void OnDisable()
     {
-        // Delegates built from the same instance method compare equal, so a new UnityAction here
+        // Delegates built from the same instance method compare equal, so the method named here
         // removes the listener added in OnEnable.
-        UIEventManager.StopListening("CinematicMod", new UnityAction(FreezeAvatar));
-        UIEventManager.StopListening("Talking", new UnityAction(FreezeAvatar));
-        UIEventManager.StopListening("MiniGame", new UnityAction(FreezeAvatar));
-        UIEventManager.StopListening("MiniGameIntro", new UnityAction(FreezeAvatar));
-        UIEventManager.StopListening("PlayMod", new UnityAction(UnfreezeAvatar));
-        UIEventManager.StopListening("PartialPlayMod", new UnityAction(UnfreezeAvatar));
-        UIEventManager.StopListening("HelpSlides", new UnityAction(FreezeAvatar));
-        UIEventManager.StopListening("LeavingGame", new UnityAction(FreezeAvatar));
-        UIEventManager.StopListening("MainMenu", new UnityAction(FreezeAvatar));
+        UIEventManager.StopListening("CinematicMod", FreezeAvatar);
+        UIEventManager.StopListening("Talking", FreezeAvatar);
+        UIEventManager.StopListening("MiniGame", FreezeAvatar);
+        UIEventManager.StopListening("MiniGameIntro", FreezeAvatar);
+        UIEventManager.StopListening("PlayMod", UnfreezeAvatar);
+        UIEventManager.StopListening("PartialPlayMod", UnfreezeAvatar);
+        UIEventManager.StopListening("HelpSlides", FreezeAvatar);
+        UIEventManager.StopListening("LeavingGame", FreezeAvatar);
+        UIEventManager.StopListening("MainMenu", FreezeAvatar);
     }
 
     public void SetJobCategory(JobCategory jobCategory_)

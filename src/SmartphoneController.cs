@@ -40,12 +40,8 @@ public class SmartphoneController : MonoBehaviour
     {
         CameraController.Instance.ChangeCameraAngle(camPos, smartphonePos);
 
-        // The smartphone opens only after cameraAngleChanged turns true; the local only names the
-        // expected value.
-        yield return new WaitUntil(() => {
-            bool cameraFinishedShaking = true;
-            return (CameraController.Instance.cameraAngleChanged == cameraFinishedShaking);
-        });
+        // The smartphone opens only after cameraAngleChanged turns true.
+        yield return new WaitUntil(() => CameraController.Instance.cameraAngleChanged == true);
 
         // activate facestimes refs of experts
         smartphonePos.GetComponent<MeshRenderer>().enabled = true;

@@ -110,7 +110,7 @@ public class StereotypesMiniGame : MiniGame
             groundRing.transform.position = triggeredStereotypeTrigger_.transform.position;
             // Started by name so that StopCoroutine with the same string in
             // StopPassiveStereotypeTalk can stop it.
-            base.StartCoroutine("PlayPassiveStereotypeTalk");
+            StartCoroutine("PlayPassiveStereotypeTalk");
         }
     }
 
@@ -121,7 +121,7 @@ public class StereotypesMiniGame : MiniGame
         if (currentStereotypeScene != null)
         {
             Debug.LogWarningFormat("Stopping passive stereotype talk {0}...", currentStereotypeScene.sceneName);
-            base.StopCoroutine("PlayPassiveStereotypeTalk");
+            StopCoroutine("PlayPassiveStereotypeTalk");
             currentTriggeredCollider = null;
             currentStereotypeTrigger = null;
             currentTalkScene.StopTalk();

@@ -46,10 +46,9 @@ public class VirusViewBonusPoints : MonoBehaviour
     public void ActivateVirus()
     {
         Debug.Log("Virus triggered !");
-        RectTransform canvas = virusSignsUI;
         Button virusButton = Instantiate(Resources.Load<Button>("UI/virusSignButton"));
         virusButton.onClick.AddListener(Clicked);
-        virusButton.transform.SetParent(canvas, false);
+        virusButton.transform.SetParent(virusSignsUI, false);
         button = virusButton;
     }
 

@@ -35,7 +35,7 @@ public class VirusViewController : MonoBehaviour
 
     public void ActivateVirusView(bool newStatus_)
     {
-        this.isVirusViewActive = newStatus_;
+        isVirusViewActive = newStatus_;
 
         // Activate the signs
         stagersController.VirusView(newStatus_);
