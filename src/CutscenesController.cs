@@ -197,7 +197,7 @@ public class CutscenesController : MonoBehaviour
     /// <summary>
     /// True when the stager can be set free: no stereotype talk holds it.
     /// </summary>
-    public bool IsStagerStillLocked(string stagerName_)
+    public bool CanStagerBeFreed(string stagerName_)
     {
         bool ret = true;
         if (IsStagerInvolvedInStereotypeTalk(stagerName_))

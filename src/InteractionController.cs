@@ -67,12 +67,12 @@ public class InteractionController : MonoBehaviour
     public void RemoveItemInteraction(InteractionObject interactionObject_)
     {
         // Stops at the first match; AddItemInteraction guarantees there is at most one.
-        for(int a=0; a < POIAroundPlayer.Count; a++)
+        for(int i=0; i < POIAroundPlayer.Count; i++)
         {
-            if (POIAroundPlayer[a].interactionObject == interactionObject_)
+            if (POIAroundPlayer[i].interactionObject == interactionObject_)
             {
-                InteractionUI.Instance.RemoveItemInteractionUI(POIAroundPlayer[a]);
-                POIAroundPlayer.Remove(POIAroundPlayer[a]);
+                InteractionUI.Instance.RemoveItemInteractionUI(POIAroundPlayer[i]);
+                POIAroundPlayer.Remove(POIAroundPlayer[i]);
                 break;
             }
         }

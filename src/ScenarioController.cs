@@ -269,23 +269,23 @@ public class ScenarioController : MonoBehaviour
     /// Highlight sequence goal name in UI.
     /// Finds and highlights the miniGame informer associated.
     /// </summary>
-    /// <param name="missionName_">Name of a goal for this sequence.</param>
-    public void HighlightGoal(SequenceGoal missionName_)
+    /// <param name="sequenceGoal_">A goal of this sequence.</param>
+    public void HighlightGoal(SequenceGoal sequenceGoal_)
     {
-        Debug.LogFormat("Highlighting goal {0}...", missionName_.sequenceGoalName + "Informer");
+        Debug.LogFormat("Highlighting goal {0}...", sequenceGoal_.sequenceGoalName + "Informer");
 
         // clear previous path first
         ClearWaypoints();
 
-        MiniGamesController.Instance.HighlightMiniGame(missionName_.sequenceGoalName);
+        MiniGamesController.Instance.HighlightMiniGame(sequenceGoal_.sequenceGoalName);
 
         // The goal name must equal a mini-game name. A mini-game without miniGamePositionForPath
         // gets no path.
-        if (MiniGamesController.Instance.GetMiniGameFromName(missionName_.sequenceGoalName) != null)
+        if (MiniGamesController.Instance.GetMiniGameFromName(sequenceGoal_.sequenceGoalName) != null)
         {
-            if (MiniGamesController.Instance.GetMiniGameFromName(missionName_.sequenceGoalName).miniGamePositionForPath != null)
+            if (MiniGamesController.Instance.GetMiniGameFromName(sequenceGoal_.sequenceGoalName).miniGamePositionForPath != null)
             {
-                waypointDestination = MiniGamesController.Instance.GetMiniGameFromName(missionName_.sequenceGoalName).miniGamePositionForPath.position;
+                waypointDestination = MiniGamesController.Instance.GetMiniGameFromName(sequenceGoal_.sequenceGoalName).miniGamePositionForPath.position;
                 
                 GeneratePathToMiniGame();
             }
@@ -346,12 +346,12 @@ public class ScenarioController : MonoBehaviour
         if (currentPath_.corners.Length > 0)
         {
             int i = 0;
-            foreach (Vector3 path in currentPath_.corners)
+            foreach (Vector3 corner in currentPath_.corners)
             {
                 // Waypoints are parented in corner order, which UpdateWaypointsLines relies on.
                 GameObject wayPoint = Instantiate(Resources.Load<GameObject>("waypoint"));
                 wayPoint.transform.SetParent(waypoints);
-                wayPoint.transform.position = path;
+                wayPoint.transform.position = corner;
                 i++;
             }
         }

@@ -113,12 +113,12 @@ public class SimpleCharacterControl : MonoBehaviour
             h = Input.GetAxis("Horizontal");
         }
 
-        bool walkToggle = Input.GetKey(KeyCode.LeftShift);
+        bool runToggle = Input.GetKey(KeyCode.LeftShift);
 
        // We select appropriate speed based on whether we're walking backwards or not
         if (v < 0)
         {
-            if (!walkToggle)
+            if (!runToggle)
             {
                 v *= m_backwardsWalkScale;
             }
@@ -129,7 +129,7 @@ public class SimpleCharacterControl : MonoBehaviour
         }
         else
         {
-            if (walkToggle)
+            if (runToggle)
             {
                 v *= m_runScale;
             }

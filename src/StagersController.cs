@@ -133,9 +133,9 @@ public class StagersController : MonoBehaviour
 		// scene can be freed while others stay.
 		foreach (string stagerName in fromThisCutscene_.stagersInvolved) 
 		{
-			bool stagerIsStillLocked = CutscenesController.Instance.IsStagerStillLocked (stagerName);
+			bool canBeFreed = CutscenesController.Instance.CanStagerBeFreed (stagerName);
 
-			if (stagerIsStillLocked) 
+			if (canBeFreed) 
 			{
 				StagerToFree (stagerName);
 			} 

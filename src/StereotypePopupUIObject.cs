@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class StereotypePopupUIObject : MonoBehaviour
 {
-    List<StereotypesMiniGame.Stereotype> stereotypesName;
+    List<StereotypesMiniGame.Stereotype> remainingStereotypes;
 
     public bool readyToBeDestroyed { get; private set; }
 
@@ -38,15 +38,15 @@ public class StereotypePopupUIObject : MonoBehaviour
         readyToBeDestroyed = false;
 
         // A copy, so the removals below leave the trigger's relatedStereotypes (and its points).
-        stereotypesName = new List<StereotypesMiniGame.Stereotype>(stereotypeTalkTrigger_.relatedStereotypes);
+        remainingStereotypes = new List<StereotypesMiniGame.Stereotype>(stereotypeTalkTrigger_.relatedStereotypes);
 
         // With an empty list, neither button's state is changed.
-        if (stereotypesName.Count > 0)
+        if (remainingStereotypes.Count > 0)
         {
             UpdateLabels();
 
-            stereotypesName.Remove(stereotypesName[0]);
-            if (stereotypesName.Count > 0)
+            remainingStereotypes.Remove(remainingStereotypes[0]);
+            if (remainingStereotypes.Count > 0)
             {
                 transform.Find("nextButton").gameObject.SetActive(true);
                 transform.Find("closeButton").gameObject.SetActive(false);
@@ -71,8 +71,8 @@ public class StereotypePopupUIObject : MonoBehaviour
     /// </summary>
     public void UpdateLabels()
     {
-        transform.Find("stereotypeText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(stereotypesName[0].stereotypeSentence);
-        transform.Find("feedbackText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText("feedback_" + stereotypesName[0].stereotypeSentence);
+        transform.Find("stereotypeText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText(remainingStereotypes[0].stereotypeSentence);
+        transform.Find("feedbackText").GetComponent<Text>().text = ConfigurationController.GetLocalizedText("feedback_" + remainingStereotypes[0].stereotypeSentence);
     }
 
     /// <summary>
@@ -83,8 +83,8 @@ public class StereotypePopupUIObject : MonoBehaviour
     {
         UpdateLabels();
 
-        stereotypesName.Remove(stereotypesName[0]);
-        if (stereotypesName.Count > 0)
+        remainingStereotypes.Remove(remainingStereotypes[0]);
+        if (remainingStereotypes.Count > 0)
         {
             transform.Find("nextButton").gameObject.SetActive(true);
             transform.Find("closeButton").gameObject.SetActive(false);

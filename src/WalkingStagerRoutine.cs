@@ -10,12 +10,12 @@ public class WalkingStagerRoutine : MonoBehaviour
 {
     [SerializeField]
     private List<Transform> walkingPoints;
-    private NavMeshAgent agent_;
+    private NavMeshAgent agent;
     int currentStep = 0;
     bool firstStep = true;
     void Awake()
     {
-        agent_ = GetComponent<NavMeshAgent>();
+        agent = GetComponent<NavMeshAgent>();
     }
 
     public void StartStagerRoutine()
@@ -40,20 +40,20 @@ public class WalkingStagerRoutine : MonoBehaviour
         {
             currentStep = 0;
         }
-        agent_.destination = walkingPoints[currentStep].position;       
+        agent.destination = walkingPoints[currentStep].position;       
     }
 
     // Update is called once per frame
     void Update()
     {
         // check when a step is finished
-        if (!agent_.pathPending)
+        if (!agent.pathPending)
         {
             // A step is done once the path is computed, the agent is within stopping distance, and
             // it either still holds a path or has stopped.
-            if (agent_.remainingDistance <= agent_.stoppingDistance)
+            if (agent.remainingDistance <= agent.stoppingDistance)
             {
-                if (agent_.hasPath || agent_.velocity.sqrMagnitude == 0)
+                if (agent.hasPath || agent.velocity.sqrMagnitude == 0)
                 {
                     // next step
                     NextStep();

@@ -350,8 +350,8 @@ public class XMLManager : MonoBehaviour
 		XmlNode mainNode = xmlDocument.SelectSingleNode ("root");
 
 		// Creating scene stagers
-		XmlNode node2 = mainNode.SelectSingleNode ("stagers");
-		XmlNodeList nodeList = node2.SelectNodes ("stager");
+		XmlNode stagersNode = mainNode.SelectSingleNode ("stagers");
+		XmlNodeList nodeList = stagersNode.SelectNodes ("stager");
 
 		foreach (XmlNode node in nodeList) 
 		{

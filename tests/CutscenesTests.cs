@@ -72,15 +72,15 @@ public class CutscenesTests
     {
         StartAs("1", "enter beacon_garden", "enter gardenStereotypes");
         CutscenesController cutscenes = CutscenesController.Instance;
-        Assert.False(cutscenes.IsStagerStillLocked("stagerLucieVisitor"));
-        Assert.True(cutscenes.IsStagerStillLocked("stagerRogerJasper"));
+        Assert.False(cutscenes.CanStagerBeFreed("stagerLucieVisitor"));
+        Assert.True(cutscenes.CanStagerBeFreed("stagerRogerJasper"));
         Assert.True(cutscenes.CutsceneTriggered("CutsceneTrigger_gardenWelcome"));
         Assert.False(cutscenes.CutsceneTriggered("gardenWelcome"));
         Assert.Contains("Can't set stagerLucieVisitor free for now...", Session.Run("wait 2.1"));
         Assert.True(cutscenes.isCurrentCutsceneFinished);
 
         Session.Run("exit gardenStereotypes");
-        Assert.True(cutscenes.IsStagerStillLocked("stagerLucieVisitor"));
+        Assert.True(cutscenes.CanStagerBeFreed("stagerLucieVisitor"));
         Assert.Contains("Cutscene gardenWelcome loaded...", Session.Run("call CutscenesController.LoadCutscene gardenWelcome"));
     }
 
